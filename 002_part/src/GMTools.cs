@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class GMTools : MonoBehaviour {
+	public UIInput item_id;
+	public UIInput item_value;
+
+	/// <summary>
+	/// Hides the panel by moving it off-screen rather than deactivating it.
+	/// </summary>
+	public void Exit () {
+		gameObject.transform.position = new Vector3(-500, -1000, 0);
+	}
+
+	public void AddHard () {
+		EventManager.GM_addHard();
+	}
+
+	public void AddItem (){
+		// int.Parse throws on empty or non-numeric input; the amount is always 1 and item_value is
+		// not read.
+		EventManager.GM_addItem(int.Parse(item_id.value), 1);
+	}
+}
