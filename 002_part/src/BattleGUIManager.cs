@@ -113,7 +113,7 @@ dialog.Init();
         {
             matchTxt.enabled = false;
         }
-        if (staticManager.BattleScene.state == MatchState.battle && staticManager.BattleScene.curTurn == Turn.player)
+        if (staticManager.BattleScene.state == MatchState.battle && staticManager.BattleScene.curTurn == targetEnum.player)
         {
             // The countdown turns red at 11 or below.
             if (timer <= 11)
@@ -133,7 +133,7 @@ dialog.Init();
             else
                 TurnTxt.text = string.Empty;
         }
-        else if (staticManager.BattleScene.curTurn != Turn.player)
+        else if (staticManager.BattleScene.curTurn != targetEnum.player)
         {
 				turnTimer.color = new Color(0.95f, 0.9f, 0.7f);
 				turnTimer.text = Localizations.Text("battle_wait");

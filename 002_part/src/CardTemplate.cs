@@ -59,7 +59,7 @@ public class CardTemplate : MonoBehaviour {
     
     void Update () {
 
-        if (type == cardType.mini && staticManager.BattleScene.state == MatchState.battle && staticManager.BattleScene.curTurn == Turn.player)
+        if (type == cardType.mini && staticManager.BattleScene.state == MatchState.battle && staticManager.BattleScene.curTurn == targetEnum.player)
         {
             swipeComp.enabled = true;
         }

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using UnityEngine;
 using UnityEngine.UI;
-using Message = EventAggregator.Message;
 
 /// <summary>
 /// Drives the main menu: each frame it refreshes the upgrade popup and HUD timers, watches the

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Message = EventAggregator.Message;
 
 /// <summary>
 /// An empty component with no members.

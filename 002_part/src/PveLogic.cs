@@ -33,7 +33,7 @@ public class PveLogic : MonoBehaviour
     {
         _info = info;
         window_name.text = Localizations.Text("zone") + info.buttonId;
-        if (staticManager.clinetLang == Localizations.lang.ru)
+        if (staticManager.clinetLang == lang.ru)
             window_enemy_name.text = info.enemy.name_ru;
         else
             window_enemy_name.text = info.enemy.name_en;

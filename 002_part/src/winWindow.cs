@@ -3,7 +3,6 @@ using Sfs2X;
 
 using Sfs2X.Requests;
 
-using Sfs2X.Util;
 using Sfs2X.Logging;
 using Sfs2X.Core;
 using Sfs2X.Entities;
