@@ -81,18 +81,22 @@ public static class Scenes
         sl.slider = Child<UISlider>("slider", mm.loadingSprite.transform);
         mm.book = Fill(Child<spellBookManager>("spellBook", ui.transform));
         mm.shopGo = mm.ShopWindow = Fill(Child<ShopManager>("Shop", ui.transform)).gameObject;
-        mm.leaderboardGo = Fill(Child<LeaderBoard>("LeaderBoard", ui.transform)).gameObject;
-        mm.pveLogic = Fill(Child<PveLogic>("PveLogic", ui.transform)).gameObject;
+        LeaderBoard lb = Child<LeaderBoard>("LeaderBoard", ui.transform);
+        lb.userPref = Prefab("userPref", typeof(PlayerLeagueInfo));
+        mm.leaderboardGo = Fill(lb).gameObject;
+        PveLogic pve = Fill(Child<PveLogic>("PveLogic", ui.transform));
+        mm.pveLogic = pve.pvewindow;   // the quest window: PveLogic shows it, the menu hides it
         mm.pvpLogic = Fill(Child<PvPChoose>("PvPChoose", ui.transform)).gameObject;
         mm.OptionWindow = Fill(Child<optionWindow>("OptionWindow", ui.transform)).gameObject;
         mm.InventoryComp = Fill(Child<BagComponent>("Inventory", ui.transform));
         mm.InventoryGo = mm.InventoryComp.gameObject;
         mm.InventoryComp.template = Prefab("template", typeof(ItemComponent));
         mm.pveDialog = Fill(Child<PveDialog>("PveDialog", ui.transform));
-        mm.pveDialog.logic = mm.pveLogic.GetComponent<PveLogic>();
+        mm.pveDialog.logic = pve;
         Fill(Child<NewRecieptWindow>("NewRecieptWindow", ui.transform)).go.SetActive(false);
         Fill(Child<MoreRecWindow>("MoreRecWindow", ui.transform)).go.SetActive(false);
         Fill(rh); Fill(gl); Fill(mm, 6, "playerGo");
+        BuildBattleEnter(mm, pve, lb);
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
         foreach (Component c in popup) c.transform.parent = mm.gradePopup.transform;   // the upgrade popup's widgets
@@ -102,6 +106,35 @@ public static class Scenes
             mm.GMTool, mm.inGameRega, mm.OptionWindow, mm.battleEnterUI, mm.gradeHUDgo, mm.loadingSprite, mm.regaSys, su.speedUpGo, mm.notDeckWin.gameObject, mm.leaderboardGo, mm.pvpLogic, mm.pveLogic })
             w.SetActive(false);
         Activate();
+    }
+
+    // The battle screen behind the door: its header, the quest map with its points, and the league
+    // prizes of the leaderboard window; the back button of the menu.
+    static void BuildBattleEnter(MainMenuManager mm, PveLogic pve, LeaderBoard lb)
+    {
+        BattleUI bui = Fill(mm.battleEnterUI.AddComponent<BattleUI>());
+        MapScaleManager ms = bui.map.gameObject.AddComponent<MapScaleManager>();
+        ms.scroll = bui.map;
+        Fill(ms);
+        for (int i = 1; i <= 4; i++)
+        {
+            MapButton p = Child<MapButton>("point" + i, ms.map);
+            p.buttonid = i;
+            p.ui = bui;
+            p.pvewindow = pve;
+            p.pvedialog = mm.pveDialog;
+            p.gameObject.AddComponent<UISprite>();
+            Child<UILabel>("number", p.transform);
+            p.way = Child<UISprite>("way", p.transform);
+        }
+        for (int i = 0; i < 3; i++)
+        {
+            LeagueRewardUI prize = Fill(Child<LeagueRewardUI>("prize" + i, lb.window.transform));
+            prize.prizeLvl = i;
+            prize.go.SetActive(false);
+        }
+        mm.backBtn.AddComponent<changeStateBtnBack>();
+        mm.pveDialog.gameObject.SetActive(false);
     }
 
     public static void BuildBattle() => BuildBattle(false);

@@ -68,9 +68,7 @@ public class PveLogic : MonoBehaviour
             req_lvl_name.text = string.Format(Localizations.Text("needLvl"), info.req_lvl);
         }
 
-        // This test uses activeQuest itself, not activeQuest + 1 as above, so the active zone gets
-        // first-time items here but the repeat currency reward.
-        if (info.buttonId >= staticManager.mage.activeQuest)
+        if (info.buttonId >= staticManager.mage.activeQuest+1)
         {
             if (info.rewards.Length > 0)
             {
