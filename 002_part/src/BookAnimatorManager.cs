@@ -27,7 +27,7 @@ public class BookAnimatorManager : MonoBehaviour {
         {
             return curState + page;
         }
-        return 3 - curState + page;
+        return curState + page - 3;
     }
 
     /// <summary>

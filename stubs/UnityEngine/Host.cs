@@ -49,6 +49,7 @@ namespace UnityEngine
             Runtime.StepCoroutines(false);
             Runtime.RunAll("LateUpdate");
             Runtime.StepCoroutines(true);
+            Runtime.RunAll("OnGUI");
             Runtime.RunDestroys();
             Input.EndFrame();
         }
