@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Scenes
 {
-    public const string Loading = "loading", Room = "magician_room", Battle = "battle";
+    public const string Loading = "npc-games-logo", Room = "magician_room", Battle = "battle";
     // The spells' icon names (BotManager's table); the battle loads "<icon>_bullet" and "<icon>_dot".
     public static readonly string[] SpellIcons = { "Fireball", "IceShards", "Explosion", "ColdMind", "ArcaneStrength",
         "Freeze", "EnergyShield", "FireArrow", "Meteor", "FireShield", "BurningIce", "Subzero", "IceShield", "InnerFire", "MentalWeakness" };
