@@ -57,11 +57,10 @@ public class EffectTests : GameTest
         CoinSys coins = Add<CoinSys>();
         coins.StartAnim(1);
         Assert.Equal("Play:coin2", coins.a.Calls.Single());
-        Run(2f);
-        Assert.True(coins.g.activeSelf);
-        Run(2.1f);
+        Run(3.9f);
+        Assert.True(coins.g.activeSelf && coins.r.material.GetFloat("Fade") > 0);
+        Run(0.2f);
         Assert.False(coins.g.activeSelf);
-        Assert.True(coins.r.material.GetFloat("Fade") <= 0);
     }
 
     [Fact]
@@ -214,16 +213,12 @@ public class EffectTests : GameTest
         hud.negativColor = new Color32(255, 0, 0, 255);
         hud.ShowNegativ(15);
         Assert.True(go.activeSelf);
-        Assert.Equal("15", hud.hudText.text);
-        Assert.Equal((Color)hud.negativColor, hud.hudText.color);
+        Assert.Equal(("15", (Color)hud.negativColor), (hud.hudText.text, hud.hudText.color));
         tw.tweenFactor = 0.5f;
         tw.enabled = false;
         go.transform.position = Vector3.zero;
         hud.ShowNegativ(-3);
-        Assert.False(go.activeSelf);
-        Assert.Equal("15", hud.hudText.text);
-        Assert.Equal(new Vector3(1, 2, 0), go.transform.position);
-        Assert.True(tw.enabled && tw.tweenFactor == 0);
+        Assert.Equal((false, "15", new Vector3(1, 2, 0), true, 0f), (go.activeSelf, hud.hudText.text, go.transform.position, tw.enabled, tw.tweenFactor));
     }
 
     [Fact]
@@ -266,8 +261,7 @@ public class EffectTests : GameTest
         Assert.Equal((2932, 2048), (t.rendTex.width, t.rendTex.height));
         Object.Destroy(t.gameObject);
         Screen.SetSize(1280, 720);
-        t = Make();
-        Assert.Equal((1466, 1024), (t.rendTex.width, t.rendTex.height));
+        Assert.Equal((1466, 1024), ((t = Make()).rendTex.width, t.rendTex.height));
 
         Go("cam", typeof(Camera)).tag = "MainCamera";
         GameObject sheet = Go("sheet_main001", typeof(BoxCollider));
@@ -290,8 +284,7 @@ public class EffectTests : GameTest
         GUIMenuButton cell = Button("cell1", -6.5f, -2.8f), other = Button("cell2", 0, -2.8f);
         Input.mousePosition = new Vector3(640, 360, 0);
         Host.Frame();
-        Assert.Equal(UIButtonColor.State.Hover, cell.GetComponent<UIButton>().state);
-        Assert.Equal(UIButtonColor.State.Normal, other.GetComponent<UIButton>().state);
+        Assert.Equal((UIButtonColor.State.Hover, UIButtonColor.State.Normal), (cell.GetComponent<UIButton>().state, other.GetComponent<UIButton>().state));
         UICamera.hoveredObject = new GameObject("ui");
         Input.SetMouseButton(0, true);
         Host.Frame();
