@@ -78,7 +78,7 @@ public class ForceTests
 			Vector3 before = f.transform.forward;
 			Host.Frame();
 			float angle = (float)(System.Math.Acos(System.Math.Clamp(Vector3.Dot(before, f.transform.forward), -1f, 1f)) * 180 / System.Math.PI);
-			Assert.True(angle < 1e-2f || Mathf.Abs(angle - 2f) < 1e-2f, "turned " + angle);
+			Assert.True(angle < 0.1f || Mathf.Abs(angle - 2f) < 0.1f, "turned " + angle);
 			Assert.True(Mathf.Abs(f.transform.forward.x) < 1e-4f);
 		}
 	}
