@@ -80,19 +80,38 @@ public static class Scenes
         mm.loadingSprite = Child("loadingSprite", ui.transform);
         sl.slider = Child<UISlider>("slider", mm.loadingSprite.transform);
         mm.book = Fill(Child<spellBookManager>("spellBook", ui.transform));
-        mm.shopGo = mm.ShopWindow = Fill(Child<ShopManager>("Shop", ui.transform)).gameObject;
+        ShopManager shop = Child<ShopManager>("Shop", ui.transform);
+        shop.pref_res = Prefab("pref_res", typeof(ShopItemTemp));
+        shop.pref_page = Prefab("pref_page", typeof(shopPageHelper));
+        shop.pagesG = Child<UIGrid>("pagesGrid", shop.transform);
+        shop.pagesGrid = shop.pagesG.transform;
+        mm.shopGo = mm.ShopWindow = Fill(shop).gameObject;
         mm.leaderboardGo = Fill(Child<LeaderBoard>("LeaderBoard", ui.transform)).gameObject;
         mm.pveLogic = Fill(Child<PveLogic>("PveLogic", ui.transform)).gameObject;
         mm.pvpLogic = Fill(Child<PvPChoose>("PvPChoose", ui.transform)).gameObject;
         mm.OptionWindow = Fill(Child<optionWindow>("OptionWindow", ui.transform)).gameObject;
-        mm.InventoryComp = Fill(Child<BagComponent>("Inventory", ui.transform));
-        mm.InventoryGo = mm.InventoryComp.gameObject;
+        mm.InventoryGo = Child("Inventory", ui.transform);   // the bag's cells sit in a scroll view
+        mm.InventoryComp = Child<BagComponent>("Bag", mm.InventoryGo.transform);
+        mm.InventoryComp.scroll = mm.InventoryGo.AddComponent<UIScrollView>();
         mm.InventoryComp.template = Prefab("template", typeof(ItemComponent));
+        mm.InventoryComp.slotsBtn = Prefab("slotsBtn", typeof(btnNewSlotsInv));
+        Fill(mm.InventoryComp);
+        NotificationManager inbox = Child<NotificationManager>("NotificationManager", ui.transform);
+        mm.NotifWindow = Child("NotifWindow", ui.transform);
+        inbox.grid = Child<UIGrid>("grid", mm.NotifWindow.transform);
+        inbox.itemPref = Prefab("itemPref");
+        ItemNotifHelper row = inbox.itemPref.AddComponent<ItemNotifHelper>();
+        row.item = Fill(Child<ItemComponent>("item", inbox.itemPref.transform));
+        Fill(row);
+        mm.BuySlotsPopUp = Child("BuySlotsPopUp", ui.transform);
+        mm.buySlotLabel = Child<UILabel>("buySlotLabel", mm.BuySlotsPopUp.transform);
+        mm.GMTool = Fill(Child<GMTools>("GMTool", ui.transform)).gameObject;
         mm.pveDialog = Fill(Child<PveDialog>("PveDialog", ui.transform));
         mm.pveDialog.logic = mm.pveLogic.GetComponent<PveLogic>();
         Fill(Child<NewRecieptWindow>("NewRecieptWindow", ui.transform)).go.SetActive(false);
         Fill(Child<MoreRecWindow>("MoreRecWindow", ui.transform)).go.SetActive(false);
         Fill(rh); Fill(gl); Fill(mm, 6, "playerGo");
+        mm.shopSuccess.go.SetActive(false);
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
         foreach (Component c in popup) c.transform.parent = mm.gradePopup.transform;   // the upgrade popup's widgets
@@ -267,7 +286,8 @@ public static class Scenes
             }
     }
 
-    static bool Fillable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract
+    // No bag but where the scene puts one: a cell's storage is set by its bag.
+    static bool Fillable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && t != typeof(BagComponent)
         || t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly == game && !typeof(UnityEngine.Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null;
 
     static bool IsNull(object v) => v == null || v is UnityEngine.Object u && u == null;
