@@ -11,6 +11,7 @@ using Xunit;
 public class InventoryShopTests : GameTest
 {
     public InventoryShopTests() { UITooltip.text = null; }
+    public override void Dispose() { foreach (var x in Host.Log) if (x.Contains("xception")) System.Console.WriteLine("LOG " + x); }
 
     static MainMenuManager Mm => MainMenuManager.inst;
     // The values of one parameter in each request of that command sent so far.
@@ -98,5 +99,167 @@ public class InventoryShopTests : GameTest
         Mm.ClotheBuySlotsPopUp();
         Assert.Equal(new[] { 13 }, Sent("TryBuySlot", "itemId"));
         Assert.False(Mm.BuySlotsPopUp.activeSelf);
+    }
+
+    // The shop's list as the server sends it, out of id order: three resources, a recipe, a store
+    // item and an ads item.
+    static SFSObject ShopList() => Obj("items", Arr(Obj("id", 6, "itemId", 5, "count", 3, "price", "h:0"),
+        Obj("id", 4, "itemId", 3, "count", 50, "price", "fr:10"), Obj("id", 1, "itemId", 3, "count", 20, "price", "fi:100"),
+        Obj("id", 2, "itemId", 2, "count", 1, "price", "h:15"), Obj("id", 5, "itemId", 4, "count", 100, "price", "h:0"),
+        Obj("id", 3, "itemId", 3, "count", 10, "price", "ar:5")));
+
+    static ShopManager Shop => ShopManager.inst;
+    static ShopItemTemp[] Shown() => Shop.content.GetComponentsInChildren<ShopItemTemp>();
+    static string[] Pages() => Shop.pagesGrid.GetComponentsInChildren<shopPageHelper>().Select(p => p.icon.spriteName).ToArray();
+
+    // Opens the shop from the room and answers its list request.
+    static void OpenShop()
+    {
+        MainMenuGUILogic.instance.OpenShop();
+        Frames(2);
+        GameServer.SendExtension("ShopBD", ShopList());
+        Frames(10);
+    }
+
+    [Fact]
+    public void ShopLoadsItsListIntoTabsAndPages()
+    {
+        Login(10, 5);
+        MainMenuGUILogic.instance.OpenShop();
+        Frames(2);
+        Assert.True(Shop.gameObject.activeInHierarchy);
+        Assert.True(Shop.loading.activeSelf);
+        Assert.Single(GameServer.Extensions("ShopBD"));
+        GameServer.SendExtension("ShopBD", ShopList());
+        Frames(10);
+        Assert.False(Shop.loading.activeSelf);
+        Assert.Equal("shop_active_tab", Shop.resourceSpriteBtn.spriteName);
+        Assert.Equal(new[] { "Page_active", "Page_inactive" }, Pages());
+        ShopItemTemp[] shown = Shown();
+        Assert.Equal(new[] { "Fire crystal", "Fire crystal" }, shown.Select(t => t.label.text));
+        Assert.Equal(new[] { "fire_res", "100", "FireSchool_big", "100", "BUY " },
+            new[] { shown[0].iconRes.spriteName, shown[0].topText.text, shown[0].btn_icon.spriteName, shown[0].btn_value.text, shown[0].btn_lbl.text });
+        Assert.Equal("50", shown[1].topText.text);
+
+        Swipe(800, 300);
+        Assert.Equal(new[] { "250" }, Shown().Select(t => t.topText.text));
+        Assert.Equal(new[] { "Page_inactive", "Page_active" }, Pages());
+        Shop.pagesGrid.GetComponentsInChildren<shopPageHelper>()[0].OnClick();
+        Assert.Equal(new[] { "100", "50" }, Shown().Select(t => t.topText.text));
+
+        Shop.OpenSpellsTab();
+        Frames(10);
+        Assert.Equal(new[] { "Page_active" }, Pages());
+        ShopItemTemp rec = Assert.Single(Shown());
+        Assert.Equal(new[] { "Fireball", "Fireball", "Fire", "Fire damage" }, new[] { rec.label.text, rec.iconSpell.spriteName, rec.topText.text, rec.description.text });
+
+        Shop.OpenDonateTab();
+        Frames(10);
+        Assert.Equal("shop_active_tab", Shop.donateSpriteBtn.spriteName);
+        shown = Shown();
+        Assert.Equal(new[] { "Ruby pack", "Free rubies" }, shown.Select(t => t.label.text));
+        Assert.Equal(("not activate", "100"), (shown[0].btn_value.text, shown[0].topText.text));
+        Assert.Equal(("Watch 0 count", ""), (shown[1].btn_centr_value.text, shown[1].btn_lbl.text));
+    }
+
+    // A swipe over the shop: press at one x, release at another.
+    static void Swipe(float fromX, float toX)
+    {
+        UICamera.hoveredObject = UICamera.fallThrough;
+        Input.mousePosition = new Vector3(fromX, 700, 0);
+        Input.SetMouseButton(0, true);
+        Host.Frame();
+        Input.mousePosition = new Vector3(toX, 700, 0);
+        Input.SetMouseButton(0, false);
+        Frames(10);
+    }
+
+    [Fact]
+    public void ShopBuysWithCoinsTheStoreAndAds()
+    {
+        Login(10, 5);
+        OpenShop();
+        Shown()[0].Click();
+        Assert.Equal(new[] { 1 }, Sent("ShopBuy", "id"));
+        Assert.False(Mm.shopSuccess.gameObject.activeSelf);
+        GameServer.SendExtension("ShopBuy", new SFSObject());
+        Frames(2);
+        Assert.True(Mm.shopSuccess.gameObject.activeSelf);
+
+        Shop.OpenDonateTab();
+        ShopItemTemp store = Shown()[0], ads = Shown()[1];
+        store.Click();
+        Assert.Empty(GameServer.Extensions("CheckMyBill"));
+        string receipt = "{\"orderId\":\"o-1\",\"productId\":\"ruby_pack\",\"purchaseToken\":\"tok-9\"}";
+        IAP.SetNextPurchaseForTests(true, receipt);
+        store.Click();
+        ISFSObject bill = GameServer.LastExtension("CheckMyBill").Params;
+        Assert.Equal(("ruby_pack", receipt, 5, "tok-9", "", ""), (bill.GetUtfString("mode"), bill.GetUtfString("originalJson"), bill.GetInt("id"),
+            bill.GetUtfString("purchaseToken"), bill.GetUtfString("signature"), bill.GetUtfString("payload")));
+
+        Advertisement.SetReadyForTests(true);
+        ads.Click();
+        Assert.Empty(GameServer.Extensions("AdsWatched"));
+        Advertisement.FinishForTests(ShowResult.Finished);
+        Assert.Single(GameServer.Extensions("AdsWatched"));
+        Assert.Empty(GameServer.Extensions("ShopBuy").Skip(1));
+    }
+
+    [Fact]
+    public void StorePriceShowsOnceTheStoreListsTheProduct()
+    {
+        Login(10, 5);
+        OpenShop();
+        IAP.SetProductsForTests(new List<IAPProduct> { new IAPProduct { productId = "ruby_pack", price = "0.99", currencyCode = "USD" } });
+        staticManager.gui.state = UIState.mageroom;
+        Frames(2);
+        OpenShop();
+        Shop.OpenDonateTab();
+        Frames(2);
+        Assert.Equal("USD 0.99", Shown()[0].btn_value.text);
+        Assert.Single(GameServer.Extensions("ShopBD"));
+    }
+
+    [Fact]
+    public void QuickShopOpensFromAnyScreenButNotInTheTutorial()
+    {
+        Login(10, 5);
+        Click("playerSpawner");
+        Assert.Equal(UIState.inventory, staticManager.gui.state);
+        MainMenuGUILogic.instance.OpenShopRubyQuick();
+        Until(() => GameServer.LastExtension("ShopBD") != null);
+        GameServer.SendExtension("ShopBD", ShopList());
+        Run(0.5f);
+        Assert.Equal(UIState.shop, staticManager.gui.state);
+        Assert.Equal("shop_active_tab", Shop.donateSpriteBtn.spriteName);
+        Assert.Equal(new[] { "Ruby pack", "Free rubies" }, Shown().Select(t => t.label.text));
+
+        staticManager.gui.state = UIState.spellbook_main;
+        Frames(2);
+        MainMenuGUILogic.instance.OpenShopQuick();
+        Run(0.5f);
+        Assert.Equal(UIState.shop, staticManager.gui.state);
+        Assert.Equal("shop_active_tab", Shop.resourceSpriteBtn.spriteName);
+
+        staticManager.gui.state = UIState.inventory;
+        TutorialManager.tutorialMode = true;
+        MainMenuGUILogic.instance.OpenShopQuick();
+        MainMenuGUILogic.instance.OpenShopRubyQuick();
+        Run(0.5f);
+        Assert.Equal(UIState.inventory, staticManager.gui.state);
+    }
+
+    [Fact]
+    public void GmToolsSendAndHide()
+    {
+        Login(10, 5);
+        GMTools gm = Mm.GMTool.GetComponent<GMTools>();
+        gm.AddHard();
+        Assert.Single(GameServer.Extensions("GM_addHard"));
+        gm.item_id.value = "12";
+        gm.AddItem();
+        Assert.Equal((12, 1), (Sent("GM_addItem", "id")[0], Sent("GM_addItem", "count")[0]));
+        gm.Exit();
+        Assert.Equal(new Vector3(-500, -1000, 0), Mm.GMTool.transform.position);
     }
 }
