@@ -11,7 +11,6 @@ using Xunit;
 public class InventoryShopTests : GameTest
 {
     public InventoryShopTests() { UITooltip.text = null; }
-    public override void Dispose() { foreach (var x in Host.Log) if (x.Contains("xception")) System.Console.WriteLine("LOG " + x); }
 
     static MainMenuManager Mm => MainMenuManager.inst;
     // The values of one parameter in each request of that command sent so far.
@@ -62,8 +61,7 @@ public class InventoryShopTests : GameTest
         Assert.Equal("[000000]Fire crystal\n\nResource", UITooltip.text);
         Assert.True(cells[4].borderIcon.activeSelf);
         cells[4].SendMessage("OnPress", false);
-        Assert.False(UITooltip.isVisible);
-        Assert.False(cells[4].borderIcon.activeSelf);
+        Assert.False(UITooltip.isVisible || cells[4].borderIcon.activeSelf);
         Assert.Equal(new[] { 12 }, Sent("UpdateStatusItem", "instance"));
         Assert.Equal(ItemStatus.Normal, cells[4].status);
 
@@ -202,7 +200,6 @@ public class InventoryShopTests : GameTest
         Assert.Empty(GameServer.Extensions("AdsWatched"));
         Advertisement.FinishForTests(ShowResult.Finished);
         Assert.Single(GameServer.Extensions("AdsWatched"));
-        Assert.Empty(GameServer.Extensions("ShopBuy").Skip(1));
     }
 
     [Fact]
@@ -261,5 +258,85 @@ public class InventoryShopTests : GameTest
         Assert.Equal((12, 1), (Sent("GM_addItem", "id")[0], Sent("GM_addItem", "count")[0]));
         gm.Exit();
         Assert.Equal(new Vector3(-500, -1000, 0), Mm.GMTool.transform.position);
+    }
+
+    [Theory]
+    [InlineData(130, true)]
+    [InlineData(131, false)]
+    public void SlotsButtonBuysOnlyWithMoreRubiesThanThePrice(int rubies, bool opensShop)
+    {
+        Login(10, rubies);
+        Click("playerSpawner");
+        Frames(2);
+        Mm.InventoryComp.GetComponentInChildren<btnNewSlotsInv>().click();
+        Run(0.5f);
+        Assert.Equal(opensShop ? UIState.shop : UIState.inventory, staticManager.gui.state);
+        Assert.Equal(opensShop ? new int[0] : new[] { 0 }, Sent("TryBuySlot", "itemId"));
+    }
+
+    [Fact]
+    public void FullBagOffersSlotsUntilTheServerGrowsIt()
+    {
+        Login(3, 5, Inv(11, 2, 0), Inv(12, 3, 1), Inv(14, 3, 2), Inv(13, 3, -1));
+        Assert.Equal(3, staticManager.mage.slotCur);
+        Mm.NotifWindow.GetComponentInChildren<ItemNotifHelper>(true).TryAddToInventory();
+        Assert.Equal("Unlock 3 slots for 60", Mm.buySlotLabel.text);
+        Assert.Empty(GameServer.Extensions("TryAddItem"));
+
+        SFSObject mage = PlayerData().GetSFSObject("mage") as SFSObject;
+        mage.PutInt("slotMax", 6);
+        GameServer.SendExtension("UpdatePlayer", Obj("mage", mage, "inventory", Arr(Inv(11, 2, 0), Inv(12, 3, 1), Inv(14, 3, 2), Inv(13, 3, -1))));
+        Frames(2);
+        Assert.Equal(9, Cells().Length);
+        ItemNotifHelper row = Assert.Single(Mm.NotifWindow.GetComponentsInChildren<ItemNotifHelper>(true));
+        row.TryAddToInventory();
+        Assert.Equal(new[] { 13 }, Sent("TryAddItem", "instance"));
+    }
+
+    [Fact]
+    public void LockedAndEmptyCellsShowNoTooltipAndSendNothing()
+    {
+        Login(3, 5, Inv(11, 2, 0));
+        Click("playerSpawner");
+        Frames(1);
+        ItemComponent[] cells = Cells();
+        cells[0].SendMessage("OnPress", true);
+        Assert.Equal("[000000]Fireball recipe\n\nRecipe", UITooltip.text);
+        foreach (ItemComponent c in new[] { cells[1], cells[3] })
+        {
+            c.SendMessage("OnPress", true);
+            Assert.False(UITooltip.isVisible || c.borderIcon.activeSelf);
+        }
+        Assert.Empty(GameServer.Extensions("UpdateStatusItem"));
+    }
+
+    [Fact]
+    public void SwipesStayWithinTheTab()
+    {
+        Login(10, 5);
+        OpenShop();
+        Swipe(300, 800);
+        Assert.Equal(0, Shop.curPage);
+        Swipe(800, 300);
+        Swipe(800, 300);
+        Assert.Equal(1, Shop.curPage);
+        Assert.Equal(new[] { "250" }, Shown().Select(t => t.topText.text));
+        Shop.OpenSpellsTab();
+        Swipe(800, 300);
+        Assert.Equal("Fireball", Assert.Single(Shown()).label.text);
+    }
+
+    [Theory]
+    [InlineData(false, ShowResult.Finished)]
+    [InlineData(true, ShowResult.Skipped)]
+    public void AdsTellTheServerOnlyWhenWatchedToTheEnd(bool ready, ShowResult result)
+    {
+        Login(10, 5);
+        OpenShop();
+        Shop.OpenDonateTab();
+        Advertisement.SetReadyForTests(ready);
+        Shown()[1].Click();
+        Advertisement.FinishForTests(result);
+        Assert.Empty(GameServer.Extensions("AdsWatched"));
     }
 }

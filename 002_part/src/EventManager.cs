@@ -43,6 +43,7 @@ using Sfs2X.Requests;
  *   UpdateStatusItem            {instance}
  *   by callers through Request/RequestRoom: JoinBattle {rndBot}, CreateChar {charName, gender},
  *   ClientLoadLevel (room) {level}, BackToMageRoom (room) {level}
+ *   AdsWatched                  {}                        the shop's ad was watched to the end (staticManager)
  *
  * Received (every key optional unless said)
  *   PlayerData, UpdatePlayer    the whole player or any part of it:
