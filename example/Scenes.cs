@@ -118,8 +118,8 @@ public static class Scenes
         if (bot)
         {
             BotManager b = Root("BotManager").AddComponent<BotManager>();
-            b.player = new Bot { name = "Player", gender = (Gender)1, HP_max = 100, HP_cur = 100 };
-            b.enemy = new Bot { name = "Bot", gender = (Gender)0, HP_max = 100, HP_cur = 100 };
+            b.player = new Bot { name = "Hero", gender = (Gender)1, HP_max = 80, HP_cur = 80 };
+            b.enemy = new Bot { name = "Bot", gender = (Gender)0, HP_max = 80, HP_cur = 80 };
             b.turn = targetEnum.player;
             b.attackSpell = (AttackSpell)1;
         }
@@ -132,8 +132,12 @@ public static class Scenes
         gui.winPopup = Fill(Child<winWindow>("winWindow", ui.transform)).gameObject;
         gui.winPopup.SetActive(false);
         Fill(gui);
-        Fill(Child<EnemySpellToolTip>("EnemySpellToolTip", ui.transform));
+        foreach (HudComponent hud in new[] { gui.playerHud, gui.enemyHud })
+            hud.tweeners = new UITweener[] { hud.gameObject.AddComponent<TweenPosition>() };
+        ui.AddComponent<BattleGUILogic>();
+        EnemySpellToolTip tip = Fill(Child<EnemySpellToolTip>("EnemySpellToolTip", ui.transform), 6, "pref");
         Activate();
+        tip.pref = ((GameObject)ResourceManager.Load("card")).GetComponent<CardTemplate>();
     }
 
     // ResourceManager with its placeholder prefabs; it keeps itself across loads, so it is built once.
@@ -145,7 +149,7 @@ public static class Scenes
         prefabs = Child("Prefabs", go.transform);
         prefabs.SetActive(false);
         var objects = new List<GameObject> { Prefab("ErrorWindow", typeof(errorWindow)), Prefab("LvlWindow", typeof(LvlWindow)),
-            Prefab("LostConnectionWindow", typeof(lostConnectionWindow)), Prefab("card", typeof(CardTemplate)), Prefab("baffIcon_tiny", typeof(UISprite)) };
+            Prefab("LostConnectionWindow", typeof(lostConnectionWindow)), Card(), Prefab("baffIcon_tiny", typeof(UISprite)) };
         foreach (string n in new[] { "male1", "female1" })
         {
             GameObject mage = Prefab(n, typeof(Animator), typeof(MageAvatar));
@@ -168,15 +172,27 @@ public static class Scenes
             spells.Add(Prefab(n + "_cast"));
         }
         foreach (string n in new[] { "EnergyShield", "FireShield", "IceShield" })
-            spells.Add(Prefab(n));
+            spells.Add(Prefab(n, typeof(spellSpawnerHelper)));
         foreach (string n in SpellIcons)
         {
             spells.Add(Prefab(n + "_bullet", typeof(spellEffectController)));
-            spells.Add(Prefab(n + "_dot"));
+            spells.Add(Prefab(n + "_dot", typeof(spellSpawnerHelper), typeof(dotDeactivator)));
         }
         rm.objects = objects.ToArray();
         rm.spells = spells.ToArray();
         prefabs = null;
+    }
+
+    // The card prefab: its drag part casts the card it sits on and removes that card from the hand.
+    static GameObject Card()
+    {
+        GameObject card = Prefab("card");
+        CardTemplate ct = card.AddComponent<CardTemplate>();
+        ct.swipeComp = Child<swipeCardMini>("swipeComp", card.transform);
+        ct.swipeComp.card = ct;
+        ct.swipeComp.parent = card;
+        Fill(ct);
+        return card;
     }
 
     static GameObject MainCamera()

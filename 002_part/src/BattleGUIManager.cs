@@ -115,6 +115,7 @@ dialog.Init();
         }
         if (staticManager.BattleScene.state == MatchState.battle && staticManager.BattleScene.curTurn == targetEnum.player)
         {
+            timer -= Time.deltaTime;
             // The countdown turns red at 11 or below.
             if (timer <= 11)
             {

@@ -419,8 +419,8 @@ public static class EventManager
 	}
 
 	/// <summary>
-	/// Plays a cast as BotManager does: attacks and debuffs fly at the other side, shields and buffs
-	/// land on the caster. The enemy's cards are also shown beside the board.
+	/// Plays a cast as BotManager does: attacks and debuffs fly at the other side, shields land on
+	/// the caster and buffs on the other side. The enemy's cards are also shown beside the board.
 	/// </summary>
 	static void CastSpell(ISFSObject data)
 	{
@@ -439,7 +439,7 @@ public static class EventManager
 			ActivateSpellEnd();
 		}
 		else if (sp.effect_type == effectType.buff)
-			BattleManager.PlayBaff(caster, sp);
+			BattleManager.PlayBaff(target, sp);
 		else
 			BattleManager.PlayAttack(target, sp, value);
 	}
