@@ -79,7 +79,7 @@ public static class Scenes
         rh.rega_pass = gl.rega_pass = Child<UIInput>("rega_pass", mm.regaSys.transform);
         mm.loadingSprite = Child("loadingSprite", ui.transform);
         sl.slider = Child<UISlider>("slider", mm.loadingSprite.transform);
-        mm.book = Fill(Child<spellBookManager>("spellBook", ui.transform));
+        mm.book = Book(ui.transform, room);
         mm.shopGo = mm.ShopWindow = Fill(Child<ShopManager>("Shop", ui.transform)).gameObject;
         mm.leaderboardGo = Fill(Child<LeaderBoard>("LeaderBoard", ui.transform)).gameObject;
         mm.pveLogic = Fill(Child<PveLogic>("PveLogic", ui.transform)).gameObject;
@@ -93,6 +93,7 @@ public static class Scenes
         Fill(Child<NewRecieptWindow>("NewRecieptWindow", ui.transform)).go.SetActive(false);
         Fill(Child<MoreRecWindow>("MoreRecWindow", ui.transform)).go.SetActive(false);
         Fill(rh); Fill(gl); Fill(mm, 6, "playerGo");
+        mm.backBtn.AddComponent<changeStateBtnBack>();
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
         foreach (Component c in popup) c.transform.parent = mm.gradePopup.transform;   // the upgrade popup's widgets
@@ -102,6 +103,44 @@ public static class Scenes
             mm.GMTool, mm.inGameRega, mm.OptionWindow, mm.battleEnterUI, mm.gradeHUDgo, mm.loadingSprite, mm.regaSys, su.speedUpGo, mm.notDeckWin.gameObject, mm.leaderboardGo, mm.pvpLogic, mm.pveLogic })
             w.SetActive(false);
         Activate();
+    }
+
+    // The spell book with its deck tile and spell card prefabs (a card drags a hidden clone of
+    // itself), ten slots numbered in order, and the open book's bookmarks that the room's raycast
+    // tells apart by name.
+    static spellBookManager Book(Transform ui, Transform room)
+    {
+        spellBookManager book = Child<spellBookManager>("spellBook", ui);
+        SpellDeckHelper deck = Prefab("deckGoPref", typeof(SpellDeckHelper)).GetComponent<SpellDeckHelper>();
+        deck.btn.SetActive(false);
+        deck.cdGo.SetActive(false);
+        book.deckGoPref = deck.gameObject;
+        SpellHelper card = Prefab("spellGoPref", typeof(SpellHelper)).GetComponent<SpellHelper>();
+        card.scaler.enabled = card.positionar.enabled = false;
+        card.bigClose.SetActive(false);
+        card.tooltip.SetActive(false);
+        card.defaultZ = 10;
+        card.needZ = 50;
+        DragDropCard drag = card.gameObject.AddComponent<DragDropCard>();
+        drag.cloneOnDrag = true;
+        drag.sh = card;
+        drag.clonik = Child("clonik", card.transform);
+        drag.clonik.AddComponent<DragDropCard>().sh = card;
+        drag.clonik.SetActive(false);
+        book.spellGoPref = card.gameObject;
+        Fill(book, 6);
+        for (int i = 0; i < book.slots.Length; i++)
+        {
+            book.slots[i].slotId = i;
+            book.slots[i].tooltip.tooltip.SetActive(false);
+        }
+        for (int i = 1; i <= 2; i++)
+        {
+            GameObject mark = Child("bookmark" + i, room);
+            mark.transform.position = new Vector3(2 * i - 3, 2.5f, 0);
+            mark.AddComponent<BoxCollider>();
+        }
+        return book;
     }
 
     public static void BuildBattle() => BuildBattle(false);

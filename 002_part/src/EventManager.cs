@@ -290,6 +290,7 @@ public static class EventManager
 
 	static void ApplyPlayer(ISFSObject data)
 	{
+		int upgraded = 0;	// a spell whose level rose: the book plays its school's effect
 		if (data.ContainsKey("mage"))
 		{
 			int oldLvl = staticManager.mage != null ? staticManager.mage.lvl : 0;
@@ -310,11 +311,14 @@ public static class EventManager
 			if (p.ContainsKey("spellProgress"))
 			{
 				ISFSArray a = p.GetSFSArray("spellProgress");
+				Dictionary<int, SpellProgress> old = staticManager.player.spellProgress;
 				staticManager.player.spellProgress = new Dictionary<int, SpellProgress>();
 				for (int i = 0; i < a.Count; i++)
 				{
 					SpellProgress sp = new SpellProgress(a.GetSFSObject(i));
 					staticManager.player.spellProgress[sp.SpellID] = sp;
+					if (old.ContainsKey(sp.SpellID) && sp.SpellLvl > old[sp.SpellID].SpellLvl)
+						upgraded = sp.SpellID;
 				}
 			}
 		}
@@ -358,6 +362,9 @@ public static class EventManager
 			}
 			if (data.ContainsKey("inventory") && staticManager.mage != null)
 				MainMenuManager.inst.InventoryComp.SetInventory(staticManager.mage.slotMax);
+			spell up = upgraded > 0 ? spell.GetSpell(upgraded) : null;
+			if (up != null)
+				MainMenuManager.inst.bookAnim.PlayFX(up.school);
 		}
 		EventAggregator.UpdatePlayer.Publish(data.ContainsKey("deckId") ? data.GetInt("deckId") : 0);
 	}
