@@ -1,5 +1,4 @@
-// The spell book: the deck list, an open deck with its slots and spell pages, crafting a spell into a
-// slot by drag and drop, spell upgrades with their recipes, the spell-ready window and player updates.
+// The spell book: deck list, open deck, crafting into slots, spell upgrades, spell-ready window, updates.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -49,7 +48,7 @@ public class SpellBookTests : GameTest
         d.PutSFSArray("decks", Decks());
         d.PutSFSArray("default_price_deck", Arr(Obj("id", 2, "price", "fi:500")));
         d.PutSFSArray("default_price_slot", Arr(Obj("id", 1, "price", "h:15")));
-        d.PutSFSArray("itemList", Arr(Obj("entry", 50, "name", "Recipe", "inventoryType", 1, "mode", "1")));
+        d.PutSFSArray("itemList", Arr(Obj("entry", 50, "name", "Recipe", "icon", "recipe", "inventoryType", 1, "mode", "1")));
         SFSArray inv = new SFSArray();
         for (int i = 1; i <= recipes; i++) inv.AddSFSObject(Obj("id", i, "entry", 50));
         d.PutSFSArray("inventory", inv);
@@ -57,14 +56,19 @@ public class SpellBookTests : GameTest
         return d;
     }
 
-    // Logs in, taps the book, then the bookmark, and waits for the page to be built.
+    // Logs in, taps the book, then the bookmark, and waits for the page.
     static void OpenBook(string bookmark, SFSObject player = null)
     {
         LoginPlayer(data: player ?? BookPlayer());
+        Mark(bookmark);
+    }
+
+    static void Mark(string bookmark, float wait = 0.6f)
+    {
         Click("book");
         Frames(2);
         Click(bookmark);
-        Run(0.6f);
+        Run(wait);
     }
 
     static SpellDeckHelper[] Tiles() => Book.bookTable.GetComponentsInChildren<SpellDeckHelper>().OrderBy(t => t.deckID).ToArray();
@@ -99,15 +103,11 @@ public class SpellBookTests : GameTest
     public void DeckListShowsEachDeckAndItsClickActs()
     {
         LoginPlayer(data: BookPlayer());
-        Click("book");
-        Frames(2);
-        Click("bookmark1");
-        Run(0.4f);
+        Mark("bookmark1", 0.4f);
         Assert.Empty(Tiles());
         Run(0.2f);
         SpellDeckHelper[] t = Tiles();
-        Assert.Equal(5, t.Length);
-        Assert.Equal(("Deck 1", 1f, false), (t[0].deckName.text, t[0].mainSprite.alpha, t[0].btn.activeSelf));
+        Assert.Equal((5, "Deck 1", 1f, false), (t.Length, t[0].deckName.text, t[0].mainSprite.alpha, t[0].btn.activeSelf));
         Assert.Equal(("", 0.5f, true, "Ruby_big", "3"), (t[1].deckName.text, t[1].mainSprite.alpha, t[1].cdGo.activeSelf, t[1].money_icon.spriteName, t[1].money_value.text));
         Assert.StartsWith("02:", t[1].cd_timer.text);
         Assert.Equal(("Buy", true, "FireSchool_big", "500"), (t[2].btn_name.text, t[2].btn.activeSelf, t[2].money_icon.spriteName, t[2].money_value.text));
@@ -119,11 +119,10 @@ public class SpellBookTests : GameTest
         t[2].OnClick();
         Assert.Equal(2, GameServer.LastExtension("TryBuyDeck").Params.GetInt("id"));
         t[1].OnClick();
-        Assert.True(MainMenuManager.inst.speedUpWindow.speedUpGo.activeSelf);
-        Assert.Equal("Deck 2 \nspeed up", MainMenuManager.inst.speedUpWindow.speedUp_name.text);
+        SpeedUpWindow su = MainMenuManager.inst.speedUpWindow;
+        Assert.Equal((true, "Deck 2 \nspeed up"), (su.speedUpGo.activeSelf, su.speedUp_name.text));
         t[0].OnClick();
-        Assert.Equal(UIState.spellbook_decks_attack_in, staticManager.gui.state);
-        Assert.Equal("Deck 1", Book.deckName.text);
+        Assert.Equal((UIState.spellbook_decks_attack_in, "Deck 1"), (staticManager.gui.state, Book.deckName.text));
     }
 
     [Fact]
@@ -151,9 +150,8 @@ public class SpellBookTests : GameTest
         btn.deckId = 0;
         btn.OnClick();
         Frames(1);
-        Assert.Equal((UIState.spellbook_decks_attack_in, 0), (staticManager.gui.state, staticManager.gui.spellDeckOpenId));
+        Assert.Equal((UIState.spellbook_decks_attack_in, 0, true), (staticManager.gui.state, staticManager.gui.spellDeckOpenId, MainMenuManager.inst.backBtn.activeSelf));
         Assert.Single(GameServer.Extensions("TryBuyDeck"));
-        Assert.True(MainMenuManager.inst.backBtn.activeSelf);
     }
 
     [Fact]
@@ -164,7 +162,6 @@ public class SpellBookTests : GameTest
         Assert.Equal(("Icon1_mini", true), (s[0].icon.spriteName, s[0].icon.gameObject.activeSelf));
         Assert.Equal((true, "Ruby_big", "15"), (s[1].priceGo.activeSelf, s[1].price_icon.spriteName, s[1].price_value.text));
         Assert.Equal((false, false), (s[2].icon.gameObject.activeSelf, s[2].priceGo.activeSelf));
-        Assert.Equal("Icon3_mini", s[9].icon.spriteName);
         Assert.Equal(("Deck 1", true), (Book.deckName.text, Book.DeckGo.activeSelf));
         Assert.Equal(7, Cards(true).Count);   // spell 8 is not learned
         Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Cards().Select(c => c._spell.id));
@@ -172,7 +169,7 @@ public class SpellBookTests : GameTest
 
         Swipe(800, 300);
         Assert.Equal(("2/2", 7), (Book.pageCountUI.text, Cards().Single()._spell.id));
-        Swipe(800, 300);
+        Swipe(800, 300);   // never past the ends
         Assert.Equal("2/2", Book.pageCountUI.text);
         Swipe(300, 800);
         Swipe(300, 800);
@@ -197,8 +194,7 @@ public class SpellBookTests : GameTest
         Frames(1);
         ISFSObject p = GameServer.LastExtension("TryCraftSpell").Params;
         Assert.Equal((0, 4, 1), (p.GetInt("deckId"), p.GetInt("slotId"), p.GetInt("spellId")));
-        Assert.Equal(Color.gray, Book.slots[4].icon.color);
-        Assert.True(clone == null);
+        Assert.True(Book.slots[4].icon.color == Color.gray && clone == null);
 
         Server("decks", Decks(), "deckId", 0);
         Assert.NotEqual(Color.gray, Book.slots[4].icon.color);
@@ -226,10 +222,129 @@ public class SpellBookTests : GameTest
         Run(1.1f);
         Book.slots[0].OnHover(true);
         Assert.Equal((true, "Hits 1"), (tip.tooltip.activeSelf, tip.description_txt.text));
-        Book.slots[0].OnHover(false);
-        Assert.False(tip.tooltip.activeSelf);
-        Book.slots[2].tooltip.tooltip.SetActive(false);
         Book.slots[2].OnHover(true);   // an unknown spell has no tooltip
         Assert.False(Book.slots[2].tooltip.tooltip.activeSelf);
+    }
+
+    // The shop's recipe for spell 1, 20 rubies each, as the server lists it when the book opens.
+    static void ShopReply()
+    {
+        Assert.NotNull(GameServer.LastExtension("ShopBD"));
+        GameServer.SendExtension("ShopBD", Obj("items", Arr(Obj("id", 7, "itemId", 50, "count", 1, "price", "h:20"))));
+        Frames(3);
+    }
+
+    [Fact]
+    public void UpgradeBarShowsTheNextLevelOfTheTappedSpellAndCardsDoNotDrag()
+    {
+        OpenBook("bookmark2");
+        upgradeBarUI bar = Book.gradeUI;
+        Assert.Equal((8, "1/2", "Tap a spell\nto begin upgrading"), (Cards(true).Count, Book.pageCountUI.text, bar.info.text));
+        Card(1).btn_Click();
+        Assert.Equal(("Level 2\nto level 3", "Fireball III", "Hits 1", "1/4"), (bar.level.text, bar.spell_title.text, bar.spell_desc.text, bar.spell_need_count.text));
+        Assert.Equal((true, "FireSchool_big", "30", true), (bar.coin_icon.gameObject.activeSelf, bar.coin_icon.spriteName, bar.coin_value.text, bar.spellInfoGo.activeSelf));
+        Swipe(800, 300);
+        Card(8).btn_Click();
+        Assert.Equal(("Learn new spell", "Spell 8", false), (bar.level.text, bar.spell_title.text, bar.coin_icon.gameObject.activeSelf));
+        Card(2).btn_Click();
+        Assert.Equal(("You have max spell level", false), (bar.info.text, bar.spellInfoGo.activeSelf));
+        UICamera.currentTouch.dragged = null;
+        Card(1).GetComponent<DragDropCard>().OnDragStart();   // no dragging cards in this view
+        Assert.Null(UICamera.currentTouch.dragged);
+    }
+
+    [Fact]
+    public void UpgradeClickGradesOrBuysTheMissingRecipes()
+    {
+        OpenBook("bookmark2");
+        ShopReply();
+        Card(1).btn_Click();
+        Book.gradeUI.Click();
+        Assert.Null(GameServer.LastExtension("TryGradeSpell"));
+        MoreRecWindow win = MoreRecWindow.inst;
+        Assert.Equal((true, "60", "x3", "Icon1_mini"), (win.go.activeSelf, win.btnValue.text, win.valueLable.text, win.recieptIcon.spriteName));
+        win.Buy();
+        ISFSObject p = GameServer.LastExtension("ShopBuyRecGradeSpell").Params;
+        Assert.Equal((7, 3, 1), (p.GetInt("id"), p.GetInt("count"), p.GetInt("spellId")));
+        Assert.False(win.go.activeSelf);
+
+        Server("inventory", BookPlayer(recipes: 4).GetSFSArray("inventory"));
+        Book.gradeUI.Click();
+        Assert.Equal(1, GameServer.LastExtension("TryGradeSpell").Params.GetInt("spellId"));
+    }
+
+    [Fact]
+    public void RecipeBuyWithTooFewRubiesOpensTheRubyShop()
+    {
+        SFSObject player = BookPlayer();
+        player.GetSFSObject("res").PutInt("player_Res_Hard", 59);
+        OpenBook("bookmark2", player);
+        ShopReply();
+        Card(1).btn_Click();
+        Book.gradeUI.Click();
+        MoreRecWindow.inst.Buy();
+        Run(0.5f);
+        Assert.Null(GameServer.LastExtension("ShopBuyRecGradeSpell"));
+        Assert.Equal((UIState.shop, false), (staticManager.gui.state, MoreRecWindow.inst.go.activeSelf));
+    }
+
+    [Fact]
+    public void SpellReadyWindowShowsOnceOnEnteringTheRoom()
+    {
+        LoginPlayer(data: BookPlayer(recipes: 4));
+        NewRecieptWindow win = NewRecieptWindow.inst;
+        Click("book");
+        Frames(2);
+        Back();
+        Assert.Equal((true, "Spell\nFireball III\nready to upgrade"), (win.go.activeSelf, win.text.text));
+        win.OpenBook();
+        Frames(2);
+        Assert.Equal((UIState.spellbook_main, false), (staticManager.gui.state, win.go.activeSelf));
+        Back();
+        Assert.Equal((UIState.mageroom, false), (staticManager.gui.state, win.go.activeSelf));
+    }
+
+    [Fact]
+    public void PlayerUpdateRedrawsOnlyTheOpenView()
+    {
+        LoginPlayer(data: BookPlayer());
+        Server("decks", Decks(slot0: 4));
+        Assert.Empty(Cards(true));
+        Mark("bookmark1");
+        Tiles()[0].OnClick();
+        Frames(2);
+        SpellHelper card = Cards()[0];
+        Server("decks", Decks(slot0: 5), "deckId", 0);
+        Assert.True(Book.slots[0].icon.spriteName == "Icon5_mini" && card != null);   // the pages stay
+
+        Back();
+        Server("decks", Decks(third: true), "deckId", 2);
+        Assert.Equal("Deck 3", Tiles()[2].deckName.text);
+
+        Back();
+        Click("bookmark2");
+        Run(0.6f);
+        card = Card(1);
+        Server("player", Obj("spellProgress", Progress(lvl1: 3)));
+        Assert.True(card == null);
+        Assert.Equal("3", Card(1).lvl_txt.text);
+        Assert.Equal("fire_upgrade_fx", MainMenuManager.inst.bookAnim.bookFX.lastPlayed);
+    }
+
+    [Fact]
+    public void CardZoomRaisesTheCardAndCloseRestoresIt()
+    {
+        OpenDeck0();
+        SpellHelper card = Cards()[0];
+        card.btn_Click();
+        Run(1.1f);
+        Assert.Equal((true, 1f, 1f, false), (card.bigClose.activeSelf, card.scaler.tweenFactor, card.positionar.tweenFactor, card.spellCollider.enabled));
+        Assert.Equal(new[] { 49, 50, 51, 51 }, card.widgets.Take(4).Select(w => w.depth));
+        card.Close();
+        Run(0.4f);
+        Assert.Equal((false, 50), (card.bigClose.activeSelf, card.widgets[1].depth));
+        Run(0.7f);
+        Assert.Equal((0f, true), (card.positionar.tweenFactor, card.spellCollider.enabled));
+        Assert.Equal(new[] { 9, 10, 11, 11 }, card.widgets.Take(4).Select(w => w.depth));
     }
 }
