@@ -360,11 +360,11 @@ public static class EventManager
 				o.GetComponent<LvlWindow>().Init(staticManager.newLvl);
 				staticManager.newLvl = -1;
 			}
-			if (data.ContainsKey("inventory") && staticManager.mage != null)
-				MainMenuManager.inst.InventoryComp.SetInventory(staticManager.mage.slotMax);
 			spell up = upgraded > 0 ? spell.GetSpell(upgraded) : null;
 			if (up != null)
 				MainMenuManager.inst.bookAnim.PlayFX(up.school);
+			if (data.ContainsKey("inventory") && staticManager.mage != null)
+				MainMenuManager.inst.InventoryComp.SetInventory(staticManager.mage.slotMax);
 		}
 		EventAggregator.UpdatePlayer.Publish(data.ContainsKey("deckId") ? data.GetInt("deckId") : 0);
 	}
