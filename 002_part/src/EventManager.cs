@@ -291,6 +291,7 @@ public static class EventManager
 
 	static void ApplyPlayer(ISFSObject data)
 	{
+		int upgraded = 0;	// a spell whose level rose: the book plays its school's effect
 		if (data.ContainsKey("mage"))
 		{
 			int oldLvl = staticManager.mage != null ? staticManager.mage.lvl : 0;
@@ -311,11 +312,14 @@ public static class EventManager
 			if (p.ContainsKey("spellProgress"))
 			{
 				ISFSArray a = p.GetSFSArray("spellProgress");
+				Dictionary<int, SpellProgress> old = staticManager.player.spellProgress;
 				staticManager.player.spellProgress = new Dictionary<int, SpellProgress>();
 				for (int i = 0; i < a.Count; i++)
 				{
 					SpellProgress sp = new SpellProgress(a.GetSFSObject(i));
 					staticManager.player.spellProgress[sp.SpellID] = sp;
+					if (old.ContainsKey(sp.SpellID) && sp.SpellLvl > old[sp.SpellID].SpellLvl)
+						upgraded = sp.SpellID;
 				}
 			}
 		}
@@ -357,6 +361,9 @@ public static class EventManager
 				o.GetComponent<LvlWindow>().Init(staticManager.newLvl);
 				staticManager.newLvl = -1;
 			}
+			spell up = upgraded > 0 ? spell.GetSpell(upgraded) : null;
+			if (up != null)
+				MainMenuManager.inst.bookAnim.PlayFX(up.school);
 			if (data.ContainsKey("inventory") && staticManager.mage != null)
 				MainMenuManager.inst.InventoryComp.SetInventory(staticManager.mage.slotMax);
 		}
