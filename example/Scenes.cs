@@ -13,7 +13,7 @@ public static class Scenes
     public static readonly string[] SpellIcons = { "Fireball", "IceShards", "Explosion", "ColdMind", "ArcaneStrength",
         "Freeze", "EnergyShield", "FireArrow", "Meteor", "FireShield", "BurningIce", "Subzero", "IceShield", "InnerFire", "MentalWeakness" };
     // The room's colliders that MainMenuGUILogic's raycast tells apart by name.
-    public static readonly string[] RoomColliders = { "book", "playerSpawner", "door_frame", "red_bulb", "blue_bulb", "purple_bulb", "CANDLE", "iceTarget", "mb" };
+    public static readonly string[] RoomColliders = { "book", "playerSpawner", "door_frame", "red_bulb", "blue_bulb", "purple_bulb", "CANDLE", "iceTarget", "mb", "bookmark1", "bookmark2" };
 
     static bool registered;
     static readonly List<GameObject> roots = new List<GameObject>();
@@ -92,11 +92,17 @@ public static class Scenes
         mm.pveDialog.logic = mm.pveLogic.GetComponent<PveLogic>();
         Fill(Child<NewRecieptWindow>("NewRecieptWindow", ui.transform)).go.SetActive(false);
         Fill(Child<MoreRecWindow>("MoreRecWindow", ui.transform)).go.SetActive(false);
+        mm.tutorial_helpers = new GameObject[24];   // the tutorial's markers, hidden; 22 slides a pointer
+        mm.tutorial_helpers[22] = Child("tutorial_helper22", ui.transform);
+        Child<TweenPosition>("pointer", mm.tutorial_helpers[22].transform);
         Fill(rh); Fill(gl); Fill(mm, 6, "playerGo");
+        foreach (GameObject h in mm.tutorial_helpers) h.SetActive(false);
+        mm.pveDialog.gameObject.SetActive(false);
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
         foreach (Component c in popup) c.transform.parent = mm.gradePopup.transform;   // the upgrade popup's widgets
         SpeedUpWindow su = mm.speedUpWindow;
+        su.speedUpGo = su.gameObject;   // the window's script sits on the window: it counts down only while open
         foreach (UILabel l in new[] { su.speedUp_name, su.speedUp_time, su.speedUp_price }) l.transform.parent = su.speedUpGo.transform;
         foreach (GameObject w in new[] { mm.Whatsnew, mm.CreateCharWindow, mm.gradePopup, mm.BuySlotsPopUp, mm.NotifWindow,
             mm.GMTool, mm.inGameRega, mm.OptionWindow, mm.battleEnterUI, mm.gradeHUDgo, mm.loadingSprite, mm.regaSys, su.speedUpGo, mm.notDeckWin.gameObject, mm.leaderboardGo, mm.pvpLogic, mm.pveLogic })
