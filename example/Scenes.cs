@@ -98,6 +98,7 @@ public static class Scenes
         Fill(rh); Fill(gl); Fill(mm, 6, "playerGo");
         foreach (GameObject h in mm.tutorial_helpers) h.SetActive(false);
         mm.pveDialog.gameObject.SetActive(false);
+        mm.backBtn.AddComponent<changeStateBtnBack>();
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
         foreach (Component c in popup) c.transform.parent = mm.gradePopup.transform;   // the upgrade popup's widgets

@@ -67,4 +67,75 @@ public class TutorialTests : GameTest
         Assert.Equal(0f, Dialog.mageUI.relativeOffset.x);
         Assert.Equal(19, Sent());
     }
+
+    [Fact]
+    public void RoomClicksActOnlyAtTheirSteps()
+    {
+        Login();
+        Step(20);
+        foreach (string c in new[] { "red_bulb", "blue_bulb", "purple_bulb", "playerSpawner", "door_frame", "book" })
+            Click(c);
+        Assert.Equal(UIState.mageroom, staticManager.gui.state);
+        Assert.Equal(0, Sent());
+
+        Step(24);
+        Click("red_bulb");
+        Assert.Equal(UIState.resource_grade, staticManager.gui.state);
+        MainMenuGUILogic.instance.ClickResGrade_Off();
+        Frames(1);
+        Assert.Equal(UIState.resource_grade, staticManager.gui.state);
+        MainMenuGUILogic.instance.ClickResGrade();
+        MainMenuGUILogic.instance.OpenShopQuick();
+        Run(0.5f);
+        Assert.Equal(UIState.mageroom, staticManager.gui.state);
+        Assert.False(Mm.OptionBtn.activeSelf);
+
+        Step(30);
+        Click("book");
+        Assert.Equal(UIState.spellbook_main, staticManager.gui.state);
+        changeStateBtnBack back = Mm.backBtn.GetComponent<changeStateBtnBack>();
+        back.EventClick();
+        Click("bookmark1");
+        Click("bookmark2");
+        Assert.Equal(UIState.spellbook_main, staticManager.gui.state);
+        Step(43);
+        back.EventClick();
+        Frames(1);
+        Assert.Equal(UIState.mageroom, staticManager.gui.state);
+        Assert.Equal(45, Sent());
+    }
+
+    [Fact]
+    public void PlayerActionsMoveTheRoomStepsOn()
+    {
+        Login();
+        Step(20);
+        Click("CANDLE");
+        Assert.Equal(21, Sent());
+        Assert.False(Marker(3));
+        Assert.Equal(School.fire, (School)GameServer.LastExtension("ClickSource").Params.GetInt("school"));
+
+        Step(24);
+        Click("red_bulb");
+        Assert.Equal(26, Sent());
+        MainMenuGUILogic.instance.ClickResGrade();
+        Step(27, "Speed it up");
+        Tap();
+        staticManager.gui.fire_storage_upd_time = staticManager.GetUnixTime() + 1;
+        Click("red_bulb");
+        Assert.Equal(28, Sent());
+        Assert.True(Mm.speedUpWindow.speedUpGo.activeSelf);
+        Step(28);
+        Assert.True(Until(() => { System.Threading.Thread.Sleep(20); return Sent() == 29; }, 200));
+        Assert.False(Mm.speedUpWindow.speedUpGo.activeSelf);
+
+        Step(31);
+        Click("book");
+        Assert.Equal(32, Sent());
+        Step(33);
+        Run(1);
+        Click("bookmark2");
+        Assert.Equal(UIState.spellbook_decks_grade, staticManager.gui.state);
+        Assert.Equal(34, Sent());
+    }
 }
