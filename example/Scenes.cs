@@ -80,6 +80,10 @@ public static class Scenes
         mm.loadingSprite = Child("loadingSprite", ui.transform);
         sl.slider = Child<UISlider>("slider", mm.loadingSprite.transform);
         mm.book = Fill(Child<spellBookManager>("spellBook", ui.transform));
+        GameObject card = Prefab("spellGoPref", typeof(SpellHelper));   // the book's spell card and deck entry
+        card.AddComponent<DragDropCard>().sh = card.GetComponent<SpellHelper>();
+        mm.book.spellGoPref = card;
+        mm.book.deckGoPref = Prefab("deckGoPref", typeof(SpellDeckHelper));
         mm.shopGo = mm.ShopWindow = Fill(Child<ShopManager>("Shop", ui.transform)).gameObject;
         mm.leaderboardGo = Fill(Child<LeaderBoard>("LeaderBoard", ui.transform)).gameObject;
         mm.pveLogic = Fill(Child<PveLogic>("PveLogic", ui.transform)).gameObject;

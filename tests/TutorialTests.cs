@@ -138,4 +138,105 @@ public class TutorialTests : GameTest
         Assert.Equal(UIState.spellbook_decks_grade, staticManager.gui.state);
         Assert.Equal(34, Sent());
     }
+
+    static SFSObject Spell(int id, int lvl) => Obj("id", id, "lvl", lvl, "name", "Spell" + id, "iconName", "Fireball", "description", "",
+        "school", 1, "effect_type", 1, "rarity", 1, "cost_grade", "fire:10", "needItemsCount", 1);
+
+    // Twelve spells (two book pages), recipes for spells 11 and 1, and deck 0 with a free and a locked slot.
+    static void LoginWithBook(int step)
+    {
+        SFSObject d = PlayerData();
+        SFSArray progress = new SFSArray(), spells = Arr(Spell(11, 2), Spell(1, 2)), slots = new SFSArray();
+        for (int id = 1; id <= 12; id++)
+        {
+            progress.AddSFSObject(Obj("SpellID", id, "SpellLvl", 1));
+            spells.AddSFSObject(Spell(id, 1));
+        }
+        for (int i = 0; i < 10; i++)
+            slots.AddSFSObject(Obj("slotId", i, "spellId", i == 0 ? 1 : i == 9 ? -1 : 0, "status", 1, "startCraftTime", 0));
+        d.GetSFSObject("player").PutSFSArray("spellProgress", progress);
+        d.PutSFSArray("spellList", spells);
+        d.PutSFSArray("itemList", Arr(Obj("entry", 2, "name", "Rune", "description", "", "icon", "rune", "type", 1, "inventoryType", 1, "quality", 1, "tier", 1, "mode", "11"),
+            Obj("entry", 3, "name", "Rune", "description", "", "icon", "rune", "type", 1, "inventoryType", 1, "quality", 1, "tier", 1, "mode", "1")));
+        d.PutSFSArray("inventory", Arr(Obj("id", 2, "entry", 2, "slot", 0, "status", 1, "timeToKill", 0), Obj("id", 3, "entry", 3, "slot", 1, "status", 1, "timeToKill", 0)));
+        d.PutSFSArray("decks", Arr(Obj("deckId", 0, "deckName", "Deck 1", "status", 1, "cooldown", 0, "spells", slots)));
+        LoginPlayer(data: d);
+        Step(step);
+        Click("book");
+        Run(1);
+    }
+
+    static spellBookManager Book => spellBookManager.inst;
+
+    static SpellHelper Card(int id) => System.Array.Find(Object.FindObjectsOfType<SpellHelper>(), c => c._spell != null && c._spell.id == id);
+
+    // Swipes across the open book, below the room's colliders: left turns forward, right back.
+    static void Swipe(float dx)
+    {
+        Input.mousePosition = new Vector3(640, 50, 0);
+        UICamera.hoveredObject = UICamera.fallThrough;
+        Input.SetMouseButton(0, true);
+        Host.Frame();
+        Input.mousePosition = new Vector3(640 + dx, 50, 0);
+        Input.SetMouseButton(0, false);
+        Frames(2);
+    }
+
+    [Fact]
+    public void BookStepsFollowPagesCardsAndUpgrades()
+    {
+        LoginWithBook(33);
+        Click("bookmark2");
+        Run(1);
+        Step(35);
+        Swipe(-300);
+        Assert.Equal(1, Book.currentPage);
+        Assert.Equal(36, Sent());
+
+        Step(36);
+        Swipe(300);
+        Assert.Equal(1, Book.currentPage);
+        Card(11).btn_Click();
+        Assert.Equal(37, Sent());
+        Assert.True(Marker(14));
+        Step(37);
+        Book.gradeUI.Click();
+        Assert.Equal(11, GameServer.LastExtension("TryGradeSpell").Params.GetInt("spellId"));
+        Assert.Equal(38, Sent());
+        Assert.Equal(0, Book.currentPage);
+
+        Step(39);
+        Assert.Equal(40, Sent());
+        Step(40);
+        Card(1).btn_Click();
+        Assert.Equal(41, Sent());
+        Step(41);
+        Book.gradeUI.Click();
+        Assert.Equal(1, GameServer.LastExtension("TryGradeSpell").Params.GetInt("spellId"));
+        Assert.Equal(42, Sent());
+    }
+
+    [Fact]
+    public void DeckStepsFollowTheDeckAndItsSlots()
+    {
+        LoginWithBook(45);
+        Click("bookmark1");
+        Assert.Equal(46, Sent());
+        Run(1.1f);
+        Step(47);
+        System.Array.Find(Object.FindObjectsOfType<SpellDeckHelper>(), h => h.deckID == 0).OnClick();
+        Assert.Equal(48, Sent());
+        Assert.Equal(UIState.spellbook_decks_attack_in, staticManager.gui.state);
+
+        Step(49);
+        Book.slots[9].OnClick();
+        Assert.Equal(50, Sent());
+        Step(51);
+        DragDropCard card = Card(1).GetComponent<DragDropCard>();
+        card.OnDragStart();
+        UICamera.hoveredObject = Book.slots[1].gameObject;
+        card.OnDragEnd();
+        Assert.Equal(1, GameServer.LastExtension("TryCraftSpell").Params.GetInt("spellId"));
+        Assert.Equal(52, Sent());
+    }
 }
