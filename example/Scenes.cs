@@ -143,6 +143,8 @@ public static class Scenes
         gui.winPopup = Fill(Child<winWindow>("winWindow", ui.transform)).gameObject;
         gui.winPopup.SetActive(false);
         Fill(gui);
+        gui.dialog.gameObject.SetActive(false);
+        foreach (GameObject h in gui.tutorialHelper) h.SetActive(false);
         Fill(Child<EnemySpellToolTip>("EnemySpellToolTip", ui.transform));
         Activate();
     }

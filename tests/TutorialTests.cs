@@ -239,4 +239,77 @@ public class TutorialTests : GameTest
         Assert.Equal(1, GameServer.LastExtension("TryCraftSpell").Params.GetInt("spellId"));
         Assert.Equal(52, Sent());
     }
+
+    [Theory]
+    [InlineData(3, 2f)]
+    [InlineData(9, 3f)]
+    [InlineData(10, 3f)]
+    [InlineData(12, 3f)]
+    [InlineData(46, 1f)]
+    public void DelayedStepsOpenTheDialogAfterTheirWait(int step, float delay)
+    {
+        Login();
+        Step(step, "Later");
+        Run(delay - 0.2f);
+        Assert.False(Dialog.gameObject.activeSelf);
+        Run(0.4f);
+        Assert.True(Dialog.gameObject.activeSelf);
+        Assert.Equal("Later", Dialog.text.text);
+    }
+
+    static SFSObject Side(string name)
+    {
+        SFSObject o = Obj("name", name, "gender", 1, "HP_max", 100, "HP_cur", 100, "shieldID", 0);
+        foreach (string k in new[] { "spells", "dotList", "buffList", "deBuffList" }) o.PutIntArray(k, new int[0]);
+        return o;
+    }
+
+    [Fact]
+    public void BattleMarkersFollowTheStepsAndStep16WaitsForTheRoom()
+    {
+        Login();
+        GameServer.SendExtension("BattleState", Obj("player", Side("Merlin"), "enemy", Side("Rat"), "scene", Obj("matchstate", 0, "curturn", 0)));
+        GameServer.JoinRoom("QB_1", true);
+        Assert.True(Until(() => Application.loadedLevelName == Scenes.Battle));
+        Frames(3);
+        GameObject[] h = BattleGUIManager.inst.tutorialHelper;
+        BattleDeck deck = BattleGUIManager.inst.bDecks[0];
+        Step(4, "Choose@a deck");
+        Assert.Equal("Choose", Dialog.text.text);
+        Assert.True(h[0].activeSelf);
+        Assert.False(deck.helper.activeSelf);
+        Tap();
+        Tap();
+        Assert.Equal(5, Sent());
+        Assert.True(deck.helper.activeSelf);
+        Step(5, "Cards");
+        Assert.False(h[0].activeSelf);
+        Assert.True(h[1].activeSelf);
+        Step(6, "Cast");
+        Assert.False(h[1].activeSelf);
+        Assert.True(h[2].activeSelf);
+        Step(7, "Wait");
+        Assert.False(h[2].activeSelf);
+        Tap();
+        Assert.True(h[3].activeSelf);
+        Assert.Equal(8, Sent());
+        Step(8);
+        Assert.False(h[3].activeSelf);
+        Assert.Equal(9, Sent());
+        Step(10, "Hover");
+        Run(3.1f);
+        Tap();
+        Assert.True(h[4].activeSelf);
+        Step(11);
+        Assert.False(h[4].activeSelf);
+        Assert.Equal(12, Sent());
+
+        Step(16, "Welcome home");
+        Assert.False(Dialog.gameObject.activeSelf);
+        GameServer.JoinRoom("MageRoom", false);
+        Assert.True(Until(() => Application.loadedLevelName == Scenes.Room));
+        Frames(3);
+        Assert.True(Dialog.gameObject.activeSelf);
+        Assert.Equal("Welcome home", Dialog.text.text);
+    }
 }
