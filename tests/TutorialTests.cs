@@ -71,8 +71,7 @@ public class TutorialTests : GameTest
     [Fact]
     public void RoomClicksActOnlyAtTheirSteps()
     {
-        Login();
-        Step(20);
+        LoginWithBook(20);
         foreach (string c in new[] { "red_bulb", "blue_bulb", "purple_bulb", "playerSpawner", "door_frame", "book" })
             Click(c);
         Assert.Equal(UIState.mageroom, staticManager.gui.state);
@@ -89,6 +88,7 @@ public class TutorialTests : GameTest
         Run(0.5f);
         Assert.Equal(UIState.mageroom, staticManager.gui.state);
         Assert.False(Mm.OptionBtn.activeSelf);
+        Assert.False(NewRecieptWindow.inst.go.activeSelf);   // spells 11 and 1 are ready to upgrade
 
         Step(30);
         Click("book");
@@ -103,6 +103,14 @@ public class TutorialTests : GameTest
         Frames(1);
         Assert.Equal(UIState.mageroom, staticManager.gui.state);
         Assert.Equal(45, Sent());
+
+        Step(0);   // the tutorial is over: the door opens, and back in the room the ready spell shows
+        Click("door_frame");
+        Frames(1);
+        Assert.Equal(UIState.mageroom_battleUI, staticManager.gui.state);
+        back.EventClick();
+        Frames(1);
+        Assert.True(NewRecieptWindow.inst.go.activeSelf);
     }
 
     [Fact]
@@ -162,8 +170,6 @@ public class TutorialTests : GameTest
         d.PutSFSArray("decks", Arr(Obj("deckId", 0, "deckName", "Deck 1", "status", 1, "cooldown", 0, "spells", slots)));
         LoginPlayer(data: d);
         Step(step);
-        Click("book");
-        Run(1);
     }
 
     static spellBookManager Book => spellBookManager.inst;
@@ -186,6 +192,8 @@ public class TutorialTests : GameTest
     public void BookStepsFollowPagesCardsAndUpgrades()
     {
         LoginWithBook(33);
+        Click("book");
+        Run(1);
         Click("bookmark2");
         Run(1);
         Step(35);
@@ -220,6 +228,8 @@ public class TutorialTests : GameTest
     public void DeckStepsFollowTheDeckAndItsSlots()
     {
         LoginWithBook(45);
+        Click("book");
+        Run(1);
         Click("bookmark1");
         Assert.Equal(46, Sent());
         Run(1.1f);
@@ -311,5 +321,27 @@ public class TutorialTests : GameTest
         Frames(3);
         Assert.True(Dialog.gameObject.activeSelf);
         Assert.Equal("Welcome home", Dialog.text.text);
+    }
+
+    [Fact]
+    public void DialogSkipsEmptyPagesIgnoresEarlyTapsAndClosesOnEmptyText()
+    {
+        LoginPlayer();
+        Step(1);   // the quest has no dialog: its window opens at once
+        Assert.False(Dialog.gameObject.activeSelf);
+        Assert.True(Dialog.logic.pvewindow.activeSelf);
+        Assert.Equal(2, Sent());
+
+        Step(14, "One@@Two@");
+        Dialog.NextText();
+        Assert.Equal("One", Dialog.text.text);
+        Tap();
+        Assert.Equal("Two", Dialog.text.text);
+        Tap();
+        Assert.False(Dialog.gameObject.activeSelf);
+        Assert.Equal(15, Sent());
+        Step(19, "");
+        Assert.False(Dialog.gameObject.activeSelf);
+        Assert.Equal(20, Sent());
     }
 }
