@@ -213,11 +213,17 @@ public class TutorialTests : GameTest
         Assert.Equal(38, Sent());
         Assert.Equal(0, Book.currentPage);
 
+        Step(38, "Well done");
+        Tap();
+        Assert.Equal(39, Sent());
         Step(39);
         Assert.Equal(40, Sent());
         Step(40);
+        Swipe(-300);
+        Assert.Equal(0, Book.currentPage);
         Card(1).btn_Click();
         Assert.Equal(41, Sent());
+        Assert.False(Marker(14));
         Step(41);
         Book.gradeUI.Click();
         Assert.Equal(1, GameServer.LastExtension("TryGradeSpell").Params.GetInt("spellId"));
