@@ -113,13 +113,18 @@ public static class Scenes
         mm.pveDialog.logic = pve;
         Fill(Child<NewRecieptWindow>("NewRecieptWindow", ui.transform)).go.SetActive(false);
         Fill(Child<MoreRecWindow>("MoreRecWindow", ui.transform)).go.SetActive(false);
+        mm.tutorial_helpers = new GameObject[24];   // the tutorial's markers, hidden; 22 slides a pointer
+        mm.tutorial_helpers[22] = Child("tutorial_helper22", ui.transform);
+        Child<TweenPosition>("pointer", mm.tutorial_helpers[22].transform);
         Fill(rh); Fill(gl); Fill(mm, 6, "playerGo");
         BuildBattleEnter(mm, pve, lb);
         mm.shopSuccess.go.SetActive(false);
+        foreach (GameObject h in mm.tutorial_helpers) h.SetActive(false);
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
         foreach (Component c in popup) c.transform.parent = mm.gradePopup.transform;   // the upgrade popup's widgets
         SpeedUpWindow su = mm.speedUpWindow;
+        su.speedUpGo = su.gameObject;   // the window's script sits on the window: it counts down only while open
         foreach (UILabel l in new[] { su.speedUp_name, su.speedUp_time, su.speedUp_price }) l.transform.parent = su.speedUpGo.transform;
         foreach (GameObject w in new[] { mm.Whatsnew, mm.CreateCharWindow, mm.gradePopup, mm.BuySlotsPopUp, mm.NotifWindow,
             mm.GMTool, mm.inGameRega, mm.OptionWindow, mm.battleEnterUI, mm.gradeHUDgo, mm.loadingSprite, mm.regaSys, su.speedUpGo, mm.notDeckWin.gameObject, mm.leaderboardGo, mm.pvpLogic, mm.pveLogic })
@@ -226,6 +231,8 @@ public static class Scenes
             hud.tweeners = new UITweener[] { hud.gameObject.AddComponent<TweenPosition>() };
         ui.AddComponent<BattleGUILogic>();
         EnemySpellToolTip tip = Fill(Child<EnemySpellToolTip>("EnemySpellToolTip", ui.transform), 6, "pref");
+        gui.dialog.gameObject.SetActive(false);
+        foreach (GameObject h in gui.tutorialHelper) h.SetActive(false);
         Activate();
         tip.pref = ((GameObject)ResourceManager.Load("card")).GetComponent<CardTemplate>();
     }
