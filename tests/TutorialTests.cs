@@ -251,7 +251,7 @@ public class TutorialTests : GameTest
         DragDropCard card = Card(1).GetComponent<DragDropCard>();
         card.OnDragStart();
         UICamera.hoveredObject = Book.slots[1].gameObject;
-        card.OnDragEnd();
+        UICamera.currentTouch.dragged.GetComponent<DragDropCard>().OnDragEnd();
         Assert.Equal(1, GameServer.LastExtension("TryCraftSpell").Params.GetInt("spellId"));
         Assert.Equal(52, Sent());
     }
