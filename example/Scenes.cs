@@ -93,6 +93,14 @@ public static class Scenes
         Fill(Child<NewRecieptWindow>("NewRecieptWindow", ui.transform)).go.SetActive(false);
         Fill(Child<MoreRecWindow>("MoreRecWindow", ui.transform)).go.SetActive(false);
         Fill(rh); Fill(gl); Fill(mm, 6, "playerGo");
+        gl.rega_charname.transform.parent = gl.rega_gender.transform.parent = mm.CreateCharWindow.transform;
+        rh.ingame_email.transform.parent = rh.ingame_pass.transform.parent = mm.inGameRega.transform;
+        for (int i = 0; i < 3; i++)   // the register screen's field indicators: e-mail, password, name
+        {
+            twinStopHelper ind = Fill(Child<twinStopHelper>("indicator" + i, mm.regaSys.transform));
+            ind.type = i;
+            ind.logic = gl;
+        }
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
         foreach (Component c in popup) c.transform.parent = mm.gradePopup.transform;   // the upgrade popup's widgets

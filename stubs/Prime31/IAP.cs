@@ -9,8 +9,11 @@ public static class IAP
     static bool hasNextPurchase, nextSucceeds;
     static string nextJson;
 
+    public static bool Initialized { get; private set; }
+
     public static void init(string androidPublicKey)
     {
+        Initialized = true;
     }
 
     public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus,
@@ -48,6 +51,7 @@ public static class IAP
     public static void ResetForTests()
     {
         products = new List<IAPProduct>();
+        Initialized = false;
         hasNextPurchase = false;
         nextJson = null;
     }
