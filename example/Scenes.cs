@@ -97,9 +97,10 @@ public static class Scenes
         rh.ingame_email.transform.parent = rh.ingame_pass.transform.parent = mm.inGameRega.transform;
         for (int i = 0; i < 3; i++)   // the register screen's field indicators: e-mail, password, name
         {
-            twinStopHelper ind = Fill(Child<twinStopHelper>("indicator" + i, mm.regaSys.transform));
+            twinStopHelper ind = Child<twinStopHelper>("indicator" + i, mm.regaSys.transform);
             ind.type = i;
             ind.logic = gl;
+            Fill(ind);
         }
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
@@ -107,7 +108,7 @@ public static class Scenes
         SpeedUpWindow su = mm.speedUpWindow;
         foreach (UILabel l in new[] { su.speedUp_name, su.speedUp_time, su.speedUp_price }) l.transform.parent = su.speedUpGo.transform;
         foreach (GameObject w in new[] { mm.Whatsnew, mm.CreateCharWindow, mm.gradePopup, mm.BuySlotsPopUp, mm.NotifWindow,
-            mm.GMTool, mm.inGameRega, mm.OptionWindow, mm.battleEnterUI, mm.gradeHUDgo, mm.loadingSprite, mm.regaSys, su.speedUpGo, mm.notDeckWin.gameObject, mm.leaderboardGo, mm.pvpLogic, mm.pveLogic })
+            mm.GMTool, mm.inGameRega, mm.OptionWindow, mm.battleEnterUI, mm.gradeHUDgo, mm.loadingSprite, su.speedUpGo, mm.notDeckWin.gameObject, mm.leaderboardGo, mm.pvpLogic, mm.pveLogic })
             w.SetActive(false);
         Activate();
     }

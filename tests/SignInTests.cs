@@ -95,4 +95,241 @@ public class SignInTests : GameTest
         Assert.Equal(lvl, r.Params.GetInt("loginLvl"));
         Assert.Equal(platform, r.Params.GetUtfString("platform"));
     }
+
+    [Fact]
+    public void RefusedLoginShowsError1AndClosesTheConnection()
+    {
+        Saved("a@b.cd", "secret", 1);
+        GameServer.RefuseNextLogin("1");
+        StartGame();
+        Until(() => ErrorText() != null);
+        Frames(2);
+
+        Assert.Equal("ErrorCode #1\n\nBad login or password input", ErrorText());
+        Assert.Equal(UIState.login, staticManager.gui.state);
+        Assert.True(Menu.loginSys.activeSelf);
+        Assert.Null(ServerListner.srv);
+        Assert.Null(GameServer.Client);
+        Assert.Equal(-1, RegaHelper._lvl);
+    }
+
+    [Fact]
+    public void EmailLoginNeedsFourLetterPassword()
+    {
+        RefusedFirstStart("", "");
+        int sent = GameServer.Requests.Count;
+        Gui.login.value = "A@B.CD";
+        Gui.pass.value = "123";
+        RegaHelper.inst.LoginNpcBtn();
+        Frames(3);
+        Assert.Equal(sent, GameServer.Requests.Count);
+
+        Gui.pass.value = "1234";
+        RegaHelper.inst.LoginNpcBtn();
+        Assert.True(InRoom());
+        LoginRequest r = LastLogin();
+        Assert.Equal("a@b.cd", r.UserName);
+        Assert.Equal(Md5("1234"), r.Password);
+        Assert.False(r.Params.GetBool("isReg"));
+    }
+
+    [Theory]
+    [InlineData("abc", "pw", 114, "Specify the actual registration information")]
+    [InlineData("New@Mail.com", "pw", 0, null)]
+    public void EmailRegistrationChecksTheRegisterFields(string email, string pass, int error, string text)
+    {
+        RefusedFirstStart(email, pass);
+        UnityEngine.Object.Destroy(GameObject.Find("ErrorWindow"));
+        Frames(1);
+        int sent = GameServer.Requests.Count;
+        RegaHelper.inst.LoginNpc();
+        Frames(3);
+        if (text != null)
+        {
+            Assert.Equal("ErrorCode #" + error + "\n\n" + text, ErrorText());
+            Assert.Equal(sent, GameServer.Requests.Count);
+            return;
+        }
+        Assert.True(InRoom());
+        LoginRequest r = LastLogin();
+        Assert.Equal("new@mail.com", r.UserName);
+        Assert.Equal(Md5(pass), r.Password);
+        Assert.True(r.Params.GetBool("isReg"));
+        Assert.Equal(1, r.Params.GetInt("loginLvl"));
+    }
+
+    [Fact]
+    public void LoginAfterAnEarlierLoginChecksTheEmail()
+    {
+        StartGame();
+        Assert.True(InRoom());
+        int sent = GameServer.Requests.Count;
+        Gui.rega_email.value = "abc";
+        RegaHelper.inst.LoginNpc();
+        Frames(2);
+        Assert.Equal("ErrorCode #113\n\nCheck you login information", ErrorText());
+        Assert.Equal(sent, GameServer.Requests.Count);
+    }
+
+    [Fact]
+    public void LostConnectionReloadsTheRoomLoggedOut()
+    {
+        LoginPlayer();
+        MainMenuManager before = Menu;
+        GameServer.DropConnection();
+        Frames(1);
+
+        Assert.Equal(UIState.login, staticManager.gui.state);
+        Assert.Null(staticManager.mage);
+        Assert.False(ServerListner.isLogined);
+        Assert.Null(ServerListner.srv);
+        Frames(1);
+        Assert.True(before == null);
+        Assert.NotNull(Menu);
+    }
+
+    [Fact]
+    public void ConnectingOverTenSecondsShowsErrorMinus1()
+    {
+        GameServer.NotAnswering = true;
+        Saved("a@b.cd", "secret", 1);
+        StartGame();
+        Assert.Equal(UIState.loading, staticManager.gui.state);
+        Run(9);
+        Assert.Null(ErrorText());
+        Assert.True(Until(() => ErrorText() != null, 100));
+        Assert.Equal("ErrorCode #-1\n\nCan't connect to game server", ErrorText());
+        Assert.Equal(UIState.login, staticManager.gui.state);
+    }
+
+    [Fact]
+    public void LogOutForgetsTheSavedLogin()
+    {
+        LoginPlayer();
+        Gui.LogOut();
+        Frames(2);
+        Assert.Equal("", PlayerPrefs.GetString("login"));
+        Assert.Equal("", PlayerPrefs.GetString("pass"));
+        Assert.Equal(-1, PlayerPrefs.GetInt("loginLvl"));
+        Assert.False(ServerListner.srv.IsConnected);
+        Assert.Null(GameServer.Client);
+        Assert.Equal(UIState.login, staticManager.gui.state);
+    }
+
+    [Fact]
+    public void FacebookLoginAndInGameRegistration()
+    {
+        RefusedFirstStart("", "");
+        int sent = GameServer.Requests.Count;
+        RegaHelper.inst.LoginFB();
+        Frames(3);
+        Assert.Contains("User cancelled login", Host.Log);
+        Assert.Equal(sent, GameServer.Requests.Count);
+
+        FB.SignInForTests("4242", "{\"email\":\"x@y.z\"}");
+        RegaHelper.inst.LoginFB();
+        Assert.True(InRoom());
+        LoginRequest r = LastLogin();
+        Assert.Equal("fb-x@y.z", r.UserName);
+        Assert.Equal(Md5("4242"), r.Password);
+        Assert.Equal(2, r.Params.GetInt("loginLvl"));
+
+        RegaHelper.inst.RegaInGameFbBtn();
+        var reg = GameServer.LastExtension("TryInGameReg").Params;
+        Assert.Equal(2, reg.GetInt("loginLvl"));
+        Assert.Equal("fb-x@y.z", reg.GetUtfString("login"));
+        Assert.Equal("4242", reg.GetUtfString("hash"));
+    }
+
+    [Fact]
+    public void InGameRegistrationMakesTheGuestAPlayer()
+    {
+        StartGame();
+        Assert.True(InRoom());
+        Menu.OpenInGameRegWindow();
+        Frames(1);
+        Assert.True(Menu.inGameRega.activeInHierarchy);
+        Assert.True(Menu.inGameBtn.activeSelf);
+        RegaHelper rh = RegaHelper.inst;
+        rh.ingame_pass.value = "pw";
+        rh.RegaInGameNpcBtn();
+        Assert.Null(GameServer.LastExtension("TryInGameReg"));
+
+        rh.ingame_email.value = "New@Mail.com";
+        rh.RegaInGameNpcBtn();
+        var reg = GameServer.LastExtension("TryInGameReg").Params;
+        Assert.Equal(1, reg.GetInt("loginLvl"));
+        Assert.Equal("new@mail.com", reg.GetUtfString("login"));
+        Assert.Equal(Md5("pw"), reg.GetUtfString("hash"));
+        Assert.False(reg.ContainsKey("pass"));
+
+        GameServer.SendExtension("TryInGameReg", Obj());
+        Frames(2);
+        Assert.Equal(UIState.mageroom, staticManager.gui.state);
+        Assert.False(Menu.inGameBtn.activeSelf);
+        Assert.Equal("new@mail.com", PlayerPrefs.GetString("login"));
+        Assert.Equal(1, PlayerPrefs.GetInt("loginLvl"));
+    }
+
+    [Fact]
+    public void NoCharacterOpensCharacterCreation()
+    {
+        Saved("a@b.cd", "secret", 1);
+        StartGame();
+        Assert.True(InRoom());
+        GameServer.SendExtension("NoChar", Obj());
+        Frames(2);
+        Assert.Equal(UIState.createChar, staticManager.gui.state);
+        Assert.True(Menu.CreateCharWindow.activeSelf);
+
+        Gui.rega_charname.value = "Al";
+        Gui.CreateCharBtn();
+        Assert.Null(GameServer.LastExtension("CreateChar"));
+
+        Gui.rega_gender.ToWoman();
+        Assert.True(Gui.rega_gender.woman.activeSelf);
+        Gui.rega_gender.ToMan();
+        Assert.True(Gui.rega_gender.man.activeSelf);
+        Assert.False(Gui.rega_gender.woman.activeSelf);
+        Gui.rega_charname.value = "Merlin";
+        Gui.CreateCharBtn();
+        var p = GameServer.LastExtension("CreateChar").Params;
+        Assert.Equal("Merlin", p.GetUtfString("charName"));
+        Assert.Equal(1, p.GetInt("gender"));
+        Assert.Equal(UIState.loading, staticManager.gui.state);
+        Assert.Equal(0.75f, StartLoader.inst.slider.value);
+        Frames(1);
+        Assert.True(Menu.loadingSprite.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(1, "Salotti")]   // the first names of the male and the female list
+    [InlineData(0, "Stinner")]
+    public void RandomNameComesFromTheChosenGender(int gender, string first)
+    {
+        StartGame();
+        if (gender == 1) Gui.rega_gender.ToMan(); else Gui.rega_gender.ToWoman();
+        UnityEngine.Random.InitState(146);   // the first draw is index 0
+        Gui.RandomCharName();
+        Assert.Equal(first, Gui.rega_charname.value);
+    }
+
+    [Theory]
+    [InlineData("abc", "", "CharName", false, false, false)]
+    [InlineData("a@b.cd", "p", "Al", true, true, false)]
+    [InlineData("a@b.cd", "p", "Merlin", true, true, true)]
+    public void RegisterIndicatorsTurnGreenOnValidFields(string email, string pass, string name, bool e, bool p, bool n)
+    {
+        Application.SetGenuineForTests(true);
+        Application.LoadLevel(0);
+        Until(() => Application.loadedLevelName == Scenes.Room);
+        Gui.rega_email.value = email;
+        Gui.rega_pass.value = pass;
+        Gui.rega_charname.value = name;
+        Frames(2);
+        Assert.Equal(UIState.register, staticManager.gui.state);
+        bool[] valid = { e, p, n };
+        for (int i = 0; i < 3; i++)
+            Assert.Equal(valid[i] ? Color.green : Color.red, GameObject.Find("indicator" + i).GetComponent<twinStopHelper>().sprite.color);
+    }
 }

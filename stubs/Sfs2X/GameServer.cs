@@ -22,6 +22,8 @@ namespace Sfs2X
         // The client that connected last (null after it disconnects or its connection is dropped).
         public static SmartFox Client { get; private set; }
         public static List<IRequest> Requests { get; } = new List<IRequest>();
+        // Tests only: while set, a connection attempt gets no answer and stays connecting.
+        public static bool NotAnswering { get; set; }
 
         public static void Reset()
         {
@@ -29,6 +31,7 @@ namespace Sfs2X
             dropped = null;
             droppedUser = null;
             refuseLogin = null;
+            NotAnswering = false;
             nextUserId = 1;
             nextRoomId = 1;
             Requests.Clear();

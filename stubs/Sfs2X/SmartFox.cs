@@ -34,6 +34,7 @@ namespace Sfs2X
         {
             if (IsConnected || IsConnecting) return;
             IsConnecting = true;
+            if (GameServer.NotAnswering) return;
             bool local = host == "127.0.0.1" || host == "localhost";
             if (local) GameServer.Accept(this);
             Hashtable args = new Hashtable();
