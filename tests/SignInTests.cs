@@ -311,6 +311,7 @@ public class SignInTests : GameTest
         if (gender == 1) Gui.rega_gender.ToMan(); else Gui.rega_gender.ToWoman();
         UnityEngine.Random.InitState(146);   // the first draw is index 0
         Gui.RandomCharName();
+        UnityEngine.Random.InitState(Environment.TickCount);
         Assert.Equal(first, Gui.rega_charname.value);
     }
 
