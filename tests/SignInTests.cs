@@ -77,10 +77,10 @@ public class SignInTests : GameTest
     }
 
     [Theory]
-    [InlineData(1, "a@b.cd", "secret", "Android")]
-    [InlineData(0, "qwertyuiopasdfghjklz", "QWERTYUIOPASDFGHJKLZ", "Android")]
-    [InlineData(2, "fb-x@y.z", "4242", "Android")]
-    public void SavedLoginLogsInAtStart(int lvl, string login, string pass, string platform)
+    [InlineData(1, "a@b.cd", "secret")]
+    [InlineData(0, "qwertyuiopasdfghjklz", "QWERTYUIOPASDFGHJKLZ")]
+    [InlineData(2, "fb-x@y.z", "4242")]
+    public void SavedLoginLogsInAtStart(int lvl, string login, string pass)
     {
         FB.SignInForTests("4242", "{\"email\":\"x@y.z\"}");
         Saved(login, pass, lvl);
@@ -93,7 +93,7 @@ public class SignInTests : GameTest
         Assert.Equal(Md5(pass), r.Password);
         Assert.False(r.Params.GetBool("isReg"));
         Assert.Equal(lvl, r.Params.GetInt("loginLvl"));
-        Assert.Equal(platform, r.Params.GetUtfString("platform"));
+        Assert.Equal("Android", r.Params.GetUtfString("platform"));
     }
 
     [Fact]
