@@ -120,6 +120,15 @@ public static class Scenes
         BuildBattleEnter(mm, pve, lb);
         mm.shopSuccess.go.SetActive(false);
         foreach (GameObject h in mm.tutorial_helpers) h.SetActive(false);
+        gl.rega_charname.transform.parent = gl.rega_gender.transform.parent = mm.CreateCharWindow.transform;
+        rh.ingame_email.transform.parent = rh.ingame_pass.transform.parent = mm.inGameRega.transform;
+        for (int i = 0; i < 3; i++)   // the register screen's field indicators: e-mail, password, name
+        {
+            twinStopHelper ind = Child<twinStopHelper>("indicator" + i, mm.regaSys.transform);
+            ind.type = i;
+            ind.logic = gl;
+            Fill(ind);
+        }
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
         foreach (Component c in popup) c.transform.parent = mm.gradePopup.transform;   // the upgrade popup's widgets
@@ -129,6 +138,7 @@ public static class Scenes
         foreach (GameObject w in new[] { mm.Whatsnew, mm.CreateCharWindow, mm.gradePopup, mm.BuySlotsPopUp, mm.NotifWindow,
             mm.GMTool, mm.inGameRega, mm.OptionWindow, mm.battleEnterUI, mm.gradeHUDgo, mm.loadingSprite, mm.regaSys, su.speedUpGo, mm.notDeckWin.gameObject, mm.leaderboardGo, mm.pvpLogic, mm.pveLogic })
             w.SetActive(false);
+        mm.regaSys.SetActive(true);   // the register screen is up at the start; the other states hide it
         Activate();
     }
 
