@@ -61,6 +61,13 @@ public static class Scenes
         bookAnim.anim = col["book"].AddComponent<Animator>();
         bookAnim.collide = col["book"].GetComponent<BoxCollider>();
         Fill(bookAnim);
+        for (int i = 0; i < 3; i++)   // the sources' and storages' views
+        {
+            Fill(col[RoomColliders[6 + i]].AddComponent<ResourceSourceHelper>()).curResource = i + 1;
+            Fill(col[RoomColliders[3 + i]].AddComponent<ResourseStorageHelper>(), 5).curResource = i + 1;
+        }
+        Fill(Root("Music").AddComponent<SoundComponent>(), 1).isMusic = true;
+        Fill(Root("Fx").AddComponent<SoundComponent>(), 1);
 
         GameObject ui = Root("UI Root");
         MainMenuManager mm = ui.AddComponent<MainMenuManager>();
@@ -93,6 +100,7 @@ public static class Scenes
         Fill(Child<NewRecieptWindow>("NewRecieptWindow", ui.transform)).go.SetActive(false);
         Fill(Child<MoreRecWindow>("MoreRecWindow", ui.transform)).go.SetActive(false);
         Fill(rh); Fill(gl); Fill(mm, 6, "playerGo");
+        mm.backBtn.AddComponent<changeStateBtnBack>();
         var popup = new List<Component> { mm.gradeui_title, mm.gradeui_bigResIcon, mm.gradeui_time, mm.grdBtn.transform };
         popup.AddRange(mm.gradeui_nameParamsText); popup.AddRange(mm.gradeui_curResIcons); popup.AddRange(mm.gradeui_valueText);
         foreach (Component c in popup) c.transform.parent = mm.gradePopup.transform;   // the upgrade popup's widgets

@@ -53,9 +53,14 @@ public static class staticManager
 
 	private static Dictionary<int, spell> shortlist;
 
+	private static readonly int startUnixTime = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+
+	/// <summary>
+	/// Unix seconds: the time at start plus the engine's real time since then.
+	/// </summary>
 	public static int GetUnixTime()
 	{
-		return (int)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+		return startUnixTime + (int)Time.realtimeSinceStartup;
 	}
 
 	/// <summary>
