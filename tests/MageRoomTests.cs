@@ -94,4 +94,117 @@ public class MageRoomTests : GameTest
         }
         Assert.Equal(0, RegaHelper._lvl);   // the register screen starts a guest sign-up
     }
+    [Fact]
+    public void WhatsNewOpensOnANewVersionAndLevelUpShowsOnce()
+    {
+        LoginPlayer();   // first start: no window, the version is saved
+        Assert.False(M.Whatsnew.activeSelf);
+        PlayerPrefs.SetString("version", "0.9");
+        Application.LoadLevel(Scenes.Room);
+        Frames(2);
+        Assert.True(M.Whatsnew.activeSelf);
+        MainMenuGUILogic.instance.ClickWhatNew_Cool();
+        Assert.False(M.Whatsnew.activeSelf);
+        Assert.Equal(staticManager.clientVersion, PlayerPrefs.GetString("version"));
+        Application.LoadLevel(Scenes.Room);
+        Frames(2);
+        Assert.False(M.Whatsnew.activeSelf);
+
+        SFSObject mage = (SFSObject)PlayerData().GetSFSObject("mage");
+        mage.PutInt("lvl", 4);
+        for (int i = 0; i < 2; i++)
+        {
+            GameServer.SendExtension("UpdatePlayer", Obj("mage", mage));
+            Frames(3);
+        }
+        LvlWindow win = Assert.Single(UnityEngine.Object.FindObjectsOfType<LvlWindow>());
+        Assert.Equal("New level !!!", win.label.text);
+        Assert.Equal("4", win.lvllabel.text);
+    }
+
+    [Fact]
+    public void RoomClicksOpenTheirScreens()
+    {
+        LoginPlayer();
+        foreach (var (name, state) in new[] { ("book", UIState.spellbook_main), ("playerSpawner", UIState.inventory), ("door_frame", UIState.mageroom_battleUI) })
+        {
+            Click(name);
+            Assert.Equal(state, G.state);
+            Room();
+        }
+        UICamera.hoveredObject = M.OptionBtn;   // the same spot, but on a widget
+        Input.SetMouseButton(0, true);
+        Frames(1);
+        Input.SetMouseButton(0, false);
+        Frames(2);
+        Assert.Equal(UIState.mageroom, G.state);
+
+        Res("fire_storage_upd_time", Now + 90, "frost_storage_upd_time", Now + 90, "arcane_storage_upd_time", Now + 90);
+        for (int i = 0; i < 3; i++)
+        {
+            Click(Scenes.RoomColliders[3 + i]);   // upgrading: the speed-up window
+            Assert.Equal(UIState.mageroom, G.state);
+            Assert.True(M.speedUpWindow.speedUpGo.activeSelf);
+            M.speedUpWindow.OffWindow();
+        }
+        Res("fire_storage_upd_time", 0, "frost_storage_upd_time", 0, "arcane_storage_upd_time", 0);
+        for (int i = 0; i < 3; i++)
+        {
+            Click(Scenes.RoomColliders[3 + i]);   // idle: the upgrade window
+            Assert.Equal(UIState.resource_grade, G.state);
+            Assert.Equal(i + 1, G.openResUIType);
+            Frames(1);
+            Assert.True(M.gradePopup.activeSelf);
+            Room();
+        }
+        Assert.False(M.speedUpWindow.speedUpGo.activeSelf);
+    }
+
+    [Fact]
+    public void SourcesCollectOnceUntilTheRewind()
+    {
+        LoginPlayer();
+        string[] fx = { "fire", "ice", "arcane" };
+        for (int i = 0; i < 3; i++)
+        {
+            Click(Scenes.RoomColliders[6 + i]);
+            Click(Scenes.RoomColliders[6 + i]);
+            Assert.Single(GameServer.Extensions("ClickSource"), e => e.Params.GetInt("school") == i + 1);
+            Assert.NotNull(GameObject.Find(fx[i] + "_move_fx(Clone)"));
+            Assert.NotNull(GameObject.Find(fx[i] + "_receive(Clone)"));
+            Assert.Equal(UIState.mageroom, G.state);
+        }
+        Assert.Equal(3, GameServer.Extensions("ClickSource").Count);
+        Host.Run(2.5f);
+        Click("CANDLE");   // the server has not moved the last collect: it collects again
+        Assert.Equal(4, GameServer.Extensions("ClickSource").Count);
+    }
+
+    [Fact]
+    public void SourceClickSwitchesToTheStorageOrTheSourceUpgrade()
+    {
+        LoginPlayer();
+        for (int i = 0; i < 3; i++)
+        {
+            string s = Schools[i], src = Scenes.RoomColliders[6 + i];
+            Res("player_Res_" + char.ToUpper(s[0]) + s.Substring(1), 500);   // the storage is full
+            Click(src);
+            Assert.Equal((UIState.resource_grade, i + 1), (G.state, G.openResUIType));
+            Room();
+            Res(s + "_storage_upd_time", Now + 90);   // full, but the storage upgrades: nothing opens
+            Click(src);
+            Assert.Equal((UIState.mageroom, i + 1), (G.state, G.openResUIType));
+            Assert.False(M.speedUpWindow.speedUpGo.activeSelf);
+            Res("player_Res_" + char.ToUpper(s[0]) + s.Substring(1), 0, s + "_source_click", Now);   // collected just now
+            Click(src);
+            Assert.Equal((UIState.resource_grade, i + 4), (G.state, G.openResUIType));
+            Room();
+            Res(s + "_source_upd_time", Now + 90);
+            Click(src);
+            Assert.Equal(UIState.mageroom, G.state);
+            Assert.True(M.speedUpWindow.speedUpGo.activeSelf);
+            M.speedUpWindow.OffWindow();
+        }
+        Assert.Empty(GameServer.Extensions("ClickSource"));
+    }
 }
