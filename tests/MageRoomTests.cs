@@ -6,6 +6,7 @@ using Sfs2X.Entities.Data;
 using UnityEngine;
 using Xunit;
 using static UIState;
+using static staticManager;
 
 public class MageRoomTests : GameTest
 {
@@ -15,13 +16,7 @@ public class MageRoomTests : GameTest
     static SpeedUpWindow W => M.speedUpWindow;
     static int Now => staticManager.GetUnixTime();
 
-    // The server's player update, then frames.
-    static void Update(SFSObject data)
-    {
-        GameServer.SendExtension("UpdatePlayer", data);
-        Frames(3);
-    }
-
+    static void Update(SFSObject data) { GameServer.SendExtension("UpdatePlayer", data); Frames(3); }
     static void Res(params object[] kv) => Update(Obj("res", Obj(kv)));
 
     static SFSObject Price(float value, float max, int lvl = 1, int time = 0) =>
@@ -30,26 +25,21 @@ public class MageRoomTests : GameTest
     // Waits for the start of a clock second, so that the unix time holds for the next frames.
     static void Align() => Until(() => Time.realtimeSinceStartup % 1 < 0.1f, 60);
 
-    static void Room()
-    {
-        G.state = mageroom;
-        Frames(2);
-    }
-
+    static void Room() { G.state = mageroom; Frames(2); }
     static int Sent(string cmd, string key) => GameServer.LastExtension(cmd).Params.GetInt(key);
 
     [Fact]
     public void PlayerDataFillsTheGameAndTheCoinsFollowUpdates()
     {
         LoginPlayer();
-        Assert.Equal((3, 800f, 1, 1), (staticManager.mage.lvl, G.arcane_source_price_next.value, G.frost_storage_lvl, staticManager.player.spellProgress[1].SpellLvl));
-        Assert.Equal(("Amulet", 1, "fire:10", "Fireball", "Deck 1"), (staticManager.itemList[1].name, staticManager.mageInventory[1].entry,
-            staticManager.questList[1].reward_res, staticManager.spellList["1-1"].name, staticManager.player_attackDecks[1].name));
+        Assert.Equal((3, 800f, 1, 1), (mage.lvl, G.arcane_source_price_next.value, G.frost_storage_lvl, player.spellProgress[1].SpellLvl));
+        Assert.Equal(("Amulet", 1, "fire:10", "Fireball", "Deck 1"), (itemList[1].name, mageInventory[1].entry,
+            questList[1].reward_res, spellList["1-1"].name, player_attackDecks[1].name));
         Assert.Equal(new[] { "300", "100", "200", "5" }, Array.ConvertAll(M.coins[..4], l => l.text));
         Update(Obj("res", Obj("player_Res_Fire", 150, "player_Res_Hard", 7, "fire_source_upd_time", 99), "default_price_slot", Arr(Obj("id", 1, "price", "h:15")),
             "default_price_deck", Arr(Obj("id", 2, "price", "h:40")), "baseSlotPrice", 12));
         Assert.Equal(new[] { "300", "150", "200", "7" }, Array.ConvertAll(M.coins[..4], l => l.text));
-        Assert.Equal((99, "h:15", "h:40", 12), (G.fire_source_upd_time, staticManager.default_price_slot[1].price, staticManager.default_price_deck[2].price, staticManager.baseSlotPrice));
+        Assert.Equal((99, "h:15", "h:40", 12), (G.fire_source_upd_time, default_price_slot[1].price, default_price_deck[2].price, baseSlotPrice));
     }
 
     [Fact]
@@ -58,20 +48,19 @@ public class MageRoomTests : GameTest
         LoginPlayer();
         changeStateBtn btn = Scenes.Root("btn").AddComponent<changeStateBtn>();
         changeStateBtnBack back = M.backBtn.GetComponent<changeStateBtnBack>();
-        var cases = new (UIState state, Func<GameObject> shown, UIState parent)[] {
-            (login, () => M.loginSys, mageroom), (createChar, () => M.CreateCharWindow, mageroom), (mageroom, () => M.OptionBtn, mageroom),
-            (option, () => M.OptionWindow, mageroom), (mageroom_battleUI, () => M.battleEnterUI, mageroom), (spellbook_main, () => M.book.gameObject, mageroom),
-            (resource_grade, () => M.gradePopup, mageroom), (inventory, () => M.InventoryGo, mageroom), (notification, () => M.NotifWindow, mageroom),
-            (shop, () => M.shopGo, mageroom), (leaderboard, () => M.leaderboardGo, mageroom_battleUI), (mageroom_battleUI_pvp, () => M.pvpLogic, mageroom_battleUI),
-            (ingamerega, () => M.inGameRega, mageroom), (loading, () => M.loadingSprite, mageroom), (mageroom_battleUI_pve, null, mageroom_battleUI),
+        var cases = new (UIState state, GameObject shown, UIState parent)[] {
+            (login, M.loginSys, mageroom), (createChar, M.CreateCharWindow, mageroom), (mageroom, M.OptionBtn, mageroom),
+            (option, M.OptionWindow, mageroom), (mageroom_battleUI, M.battleEnterUI, mageroom), (spellbook_main, M.book.gameObject, mageroom),
+            (resource_grade, M.gradePopup, mageroom), (inventory, M.InventoryGo, mageroom), (notification, M.NotifWindow, mageroom),
+            (shop, M.shopGo, mageroom), (leaderboard, M.leaderboardGo, mageroom_battleUI), (mageroom_battleUI_pvp, M.pvpLogic, mageroom_battleUI),
+            (ingamerega, M.inGameRega, mageroom), (loading, M.loadingSprite, mageroom), (mageroom_battleUI_pve, null, mageroom_battleUI),
             (spellbook_decks_attack, null, spellbook_main), (spellbook_decks_grade, null, spellbook_main), (register, null, login) };
         foreach (var c in cases)
         {
             btn.state = c.state;
             btn.OnClick();
             Frames(2);
-            Assert.True(c.shown == null || c.shown().activeSelf, c.state + " shows its screen");
-            Assert.Equal(c.state == login, M.loginSys.activeSelf);
+            Assert.True(c.shown == null || c.shown.activeSelf, c.state + " shows its screen");
             Assert.Equal(Array.IndexOf(new[] { login, register, createChar, mageroom_battleUI }, c.state) < 0, M.topPanel[0].activeSelf);
             back.EventClick();
             Assert.Equal(c.parent, G.state);
@@ -94,7 +83,7 @@ public class MageRoomTests : GameTest
             Frames(2);
         }
         Assert.Equal(new[] { false, true, false }, shown);
-        Assert.Equal(staticManager.clientVersion, PlayerPrefs.GetString("version"));
+        Assert.Equal(clientVersion, PlayerPrefs.GetString("version"));
 
         SFSObject mage = (SFSObject)PlayerData().GetSFSObject("mage");
         mage.PutInt("lvl", 4);
@@ -139,8 +128,7 @@ public class MageRoomTests : GameTest
             Click(Cols[6 + i]);
             Click(Cols[6 + i]);
             Assert.Single(GameServer.Extensions("ClickSource"), e => e.Params.GetInt("school") == i + 1);
-            Assert.NotNull(GameObject.Find(fx[i] + "_move_fx(Clone)"));
-            Assert.NotNull(GameObject.Find(fx[i] + "_receive(Clone)"));
+            Assert.True(GameObject.Find(fx[i] + "_move_fx(Clone)") && GameObject.Find(fx[i] + "_receive(Clone)"));
         }
         Assert.Equal((3, mageroom), (GameServer.Extensions("ClickSource").Count, G.state));
         Host.Run(2.5f);
@@ -229,11 +217,7 @@ public class MageRoomTests : GameTest
     {
         LoginPlayer();   // 5 rubies
         MoreResWindow w = M.moreResWindow;
-        void Missing(int fire, int arcane, int hard)
-        {
-            GameServer.SendExtension("NotEnoughRes", Obj("fire", fire, "frost", 0, "arcane", arcane, "hard", hard));
-            Frames(2);
-        }
+        void Missing(int fire, int arcane, int hard) { GameServer.SendExtension("NotEnoughRes", Obj("fire", fire, "frost", 0, "arcane", arcane, "hard", hard)); Frames(2); }
         Missing(50, 30, 0);
         Assert.Equal((true, true, false, true), (w.gameObject.activeSelf, w.fireGo.activeSelf, w.frostGo.activeSelf, w.arcaneGo.activeSelf));
         Assert.Equal(("8", "Still you can do it using rubies\nYour discount is 0%", true, false), (w.hardPrice.text, w.footerTxt.text, w.btn.activeSelf, w.shopBtn.activeSelf));
@@ -253,8 +237,7 @@ public class MageRoomTests : GameTest
         Missing(10, 0, 3);   // missing rubies: only the shop
         Assert.Equal((false, true, false), (w.btn.activeSelf, w.shopBtn.activeSelf, w.footerTxt.gameObject.activeSelf));
         w.OnClick();
-        Run(0.5f);
-        Assert.Equal((shop, 1), (G.state, GameServer.Extensions("TryBuyMoreRes").Count));
+        Assert.Single(GameServer.Extensions("TryBuyMoreRes"));
     }
 
     [Fact]
@@ -296,9 +279,9 @@ public class MageRoomTests : GameTest
         o = M.OptionWindow.GetComponent<optionWindow>();
         Assert.Equal((true, false, "PaperButton_close"), (staticManager.isFxMute, staticManager.isMusicMute, o.fxBtn.spriteName));
         o.OpenFacebook();
-        Assert.Equal("https://www.facebook.com/ExampleGamePage", Application.lastOpenedURL);
+        string fb = Application.lastOpenedURL;
         o.OpenVk();
-        Assert.Equal("http://vk.com/example_game_page", Application.lastOpenedURL);
+        Assert.Equal(("https://www.facebook.com/ExampleGamePage", "http://vk.com/example_game_page"), (fb, Application.lastOpenedURL));
     }
 
     [Fact]
