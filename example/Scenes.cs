@@ -61,6 +61,13 @@ public static class Scenes
         bookAnim.anim = col["book"].AddComponent<Animator>();
         bookAnim.collide = col["book"].GetComponent<BoxCollider>();
         Fill(bookAnim);
+        for (int i = 0; i < 3; i++)   // the sources' and storages' views
+        {
+            Fill(col[RoomColliders[6 + i]].AddComponent<ResourceSourceHelper>()).curResource = i + 1;
+            Fill(col[RoomColliders[3 + i]].AddComponent<ResourseStorageHelper>(), 5).curResource = i + 1;
+        }
+        Fill(Root("Music").AddComponent<SoundComponent>(), 1).isMusic = true;
+        Fill(Root("Fx").AddComponent<SoundComponent>(), 1);
 
         GameObject ui = Root("UI Root");
         MainMenuManager mm = ui.AddComponent<MainMenuManager>();
