@@ -1,7 +1,6 @@
 // Quests, PvP and the leaderboard: the quest map and its dialog and window, the battle screen, the PvP
 // choice, the leaderboard and the league prizes, driven from the room's door and the menu's handlers.
 using System.Text.RegularExpressions;
-using System.Threading;
 using Sfs2X;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -260,8 +259,7 @@ public class QuestPvpTests : GameTest
             (lb.windowName.text, lb.win_leagueName.text, lb.win_leagueHonor.text, lb.win_prizes.text));
         Assert.Matches(new Regex(@"^Time remaining: \n2:00:[23]\d$"), lb.timer.text);
         string time = lb.timer.text;
-        Thread.Sleep(1100);
-        Host.Frame();
+        Host.Run(1.1f);
         Assert.NotEqual(time, lb.timer.text);
 
         Back();

@@ -1,7 +1,6 @@
 // The spell book: deck list, open deck, crafting into slots, spell upgrades, spell-ready window, updates.
 using System.Collections.Generic;
 using System.Linq;
-using System.Threading;
 using Sfs2X;
 using Sfs2X.Entities.Data;
 using UnityEngine;
@@ -133,7 +132,7 @@ public class SpellBookTests : GameTest
         Server("decks", Decks(cooldown: end));
         SpellDeckHelper tile = Tiles()[1];
         Assert.True(tile.cdGo.activeSelf);
-        while (staticManager.GetUnixTime() <= end) Thread.Sleep(50);
+        Run(2.1f);
         Frames(1);
         Assert.Equal(("Deck 2", 1f, false, false), (tile.deckName.text, tile.mainSprite.alpha, tile.cdGo.activeSelf, tile.btn.activeSelf));
     }

@@ -134,7 +134,7 @@ public class TutorialTests : GameTest
         Assert.Equal(28, Sent());
         Assert.True(Mm.speedUpWindow.speedUpGo.activeSelf);
         Step(28);
-        Assert.True(Until(() => { System.Threading.Thread.Sleep(20); return Sent() == 29; }, 200));
+        Assert.True(Until(() => Sent() == 29, 200));
         Assert.False(Mm.speedUpWindow.speedUpGo.activeSelf);
 
         Step(31);
