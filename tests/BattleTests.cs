@@ -263,7 +263,7 @@ public class BattleTests : GameTest
         Assert.True(Bpm(false).buffs[14] == null);
         winWindow win = Gui.winPopup.GetComponent<winWindow>();
         Assert.True(win.gameObject.activeSelf);
-        Assert.Equal(new[] { "FireSchool_big", "50", "5", "amulet_mini" }, new[] { win.res_icon.spriteName, win.res_value.text, win.honor_value.text, win.item.icon.spriteName });
+        Assert.Equal(new[] { "FireSchool_big", "50", "5", "amulet" }, new[] { win.res_icon.spriteName, win.res_value.text, win.honor_value.text, win.item.icon.spriteName });
         Assert.Equal(new[] { false, true, true }, new[] { win.xp_go.activeSelf, win.honor_go.activeSelf, win.item.gameObject.activeSelf });
         win.BackToMain();
         Assert.Equal(0, GameServer.LastExtension("BackToMageRoom").Params.GetInt("level"));

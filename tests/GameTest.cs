@@ -132,11 +132,11 @@ public abstract class GameTest : IDisposable
             "decks", Arr(Obj("deckId", 1, "deckName", "Deck 1", "status", 1, "cooldown", 0,
                 "spells", Arr(Obj("slotId", 0, "spellId", 1, "status", 1, "startCraftTime", 0)))),
             "itemList", Arr(Obj("entry", 1, "name", "Amulet", "description", "An amulet", "icon", "amulet", "type", 1,
-                "inventoryType", 1, "quality", 1, "tier", 1, "mode", "")),
+                "inventoryType", 0, "quality", 1, "tier", 1, "mode", "")),
             "inventory", Arr(Obj("id", 1, "entry", 1, "slot", 0, "status", 1, "timeToKill", 0)),
-            "questList", Arr(Obj("zone", 1, "name_en", "The Cellar", "name_ru", "Подвал", "dialog", "0", "icon", "rat", "req_lvl", 1,
-                "reward_xp", 10, "reward_res", "fire:10", "isLoop", false, "loop_reward_xp", 5, "loop_reward_res", "fire:5",
-                "gender", 1, "spellLvl", 1, "itemId", 0, "bot", Obj("name", "Rat"), "reward_items_data", Arr(), "loop_reward_items_data", Arr())),
+            "questList", Arr(Obj("zone", 1, "dialog", "0", "req_lvl", 1, "reward_xp", 10, "reward_res", "fire:10", "isLoop", false,
+                "loop_reward_xp", 5, "loop_reward_res", "fire:5", "reward_items_data", Arr(), "loop_reward_items_data", Arr(),
+                "bot", Obj("name_en", "Rat", "name_ru", "Крыса", "icon", "rat", "gender", 1, "spellLvl", 1))),
             "baseSlotPrice", 10);
     }
 }
