@@ -16,9 +16,6 @@ namespace UnityEngine.Advertisements
         static bool ready;
         static ShowOptions pending;
 
-        public static void Initialize(string gameId, bool testMode = false)
-        {
-        }
 
         public static bool IsReady(string placementId = null)
         {

@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
-        public float volume = 1f;
         public bool loop;
         public bool isPlaying;
         public List<string> Calls { get; } = new List<string>();

@@ -9,7 +9,6 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
         // The first active, enabled camera tagged MainCamera, else the first active one.
         public static Camera main

@@ -18,7 +18,6 @@ namespace UnityEngine
             set { if (gameObject != null) gameObject.name = value; else base.name = value; }
         }
         public string tag { get => gameObject?.tag; set => gameObject.tag = value; }
-        public bool CompareTag(string t) => gameObject != null && gameObject.tag == t;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
@@ -33,8 +32,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
         public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            gameObject.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -51,7 +48,6 @@ namespace UnityEngine
                 if (value) Runtime.Enable(this); else Runtime.Disable(this);
             }
         }
-        public bool isActiveAndEnabled => enabledField && gameObject != null && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -63,10 +59,6 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Runtime.invokes.Add(new Runtime.Invocation(this, methodName, Time.time + time, 0f));
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             Runtime.invokes.Add(new Runtime.Invocation(this, methodName, Time.time + time, repeatRate));
-        public void CancelInvoke() => Runtime.invokes.RemoveAll(i => i.target == this);
-        public void CancelInvoke(string methodName) => Runtime.invokes.RemoveAll(i => i.target == this && i.method == methodName);
-        public bool IsInvoking() => Runtime.invokes.Any(i => i.target == this);
-        public bool IsInvoking(string methodName) => Runtime.invokes.Any(i => i.target == this && i.method == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Runtime.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -81,9 +73,5 @@ namespace UnityEngine
             var routine = (IEnumerator)Runtime.Call(this, m, m.GetParameters().Length == 1 ? new[] { value } : null);
             return routine == null ? null : Runtime.StartCoroutine(this, routine, methodName);
         }
-        public void StopCoroutine(string methodName) => Runtime.StopCoroutines(c => c.owner == this && c.methodName == methodName);
-        public void StopCoroutine(IEnumerator routine) => Runtime.StopCoroutines(c => c.owner == this && c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => Runtime.StopCoroutines(c => c == routine);
-        public void StopAllCoroutines() => Runtime.StopCoroutines(c => c.owner == this);
     }
 }

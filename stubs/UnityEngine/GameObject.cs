@@ -25,7 +25,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) => tag == t;
 
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => activeSelfField && (trans.parent == null || trans.parent.gameObject.activeInHierarchy);
@@ -83,10 +82,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Runtime.CallByName(mb, methodName, value);
-        }
 
         // Active objects only; "a/b" walks from a root object through its children.
         public static GameObject Find(string name)
@@ -105,7 +100,6 @@ namespace UnityEngine
             return Runtime.objects.FirstOrDefault(go => !go.destroyed && go.name == name && go.activeInHierarchy);
         }
 
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Runtime.objects.Where(go => !go.destroyed && go.tag == tag && go.activeInHierarchy).ToArray();
     }

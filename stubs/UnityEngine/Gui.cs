@@ -19,7 +19,6 @@ namespace UnityEngine
         public static List<GizmoCall> Calls { get; } = new List<GizmoCall>();
 
         public static void DrawRay(Vector3 from, Vector3 direction) => Calls.Add(new GizmoCall { Kind = "DrawRay", A = from, B = direction, Color = color });
-        public static void DrawLine(Vector3 from, Vector3 to) => Calls.Add(new GizmoCall { Kind = "DrawLine", A = from, B = to, Color = color });
         public static void DrawWireSphere(Vector3 center, float radius) => Calls.Add(new GizmoCall { Kind = "DrawWireSphere", A = center, Radius = radius, Color = color });
 
         internal static void ResetState() { Calls.Clear(); color = Color.white; }

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && IsNull(this));
         public override int GetHashCode() => id;
@@ -38,7 +37,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             Runtime.QueueDestroy(obj, Time.time + Math.Max(0f, t));
         }
-        public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Runtime.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

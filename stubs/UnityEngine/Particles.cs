@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         public Vector3 worldVelocity;
         public Vector3 localVelocity;
-        public bool emit = true;
     }
 
     public class ParticleSystem : Component

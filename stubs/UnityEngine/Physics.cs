@@ -6,7 +6,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         // A collider without a shape is a point at its transform.
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
@@ -76,8 +75,6 @@ namespace UnityEngine
     {
         // The sum of every AddForce so far; nothing is simulated.
         public Vector3 force;
-        public Vector3 velocity;
-        public bool isKinematic;
         public void AddForce(Vector3 f) { force += f; }
     }
 }

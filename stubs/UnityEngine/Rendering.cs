@@ -21,7 +21,6 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
         readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Texture mainTexture;
 
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero;

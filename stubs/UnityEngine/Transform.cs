@@ -22,14 +22,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-        public int GetSiblingIndex() => parentField == null ? 0 : parentField.children.IndexOf(this);
-        public void SetSiblingIndex(int index)
-        {
-            if (parentField == null) return;
-            var list = parentField.children;
-            list.Remove(this);
-            list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-        }
 
         // Direct children by name; "a/b" walks down.
         public Transform Find(string name)
@@ -73,7 +65,6 @@ namespace UnityEngine
             if (!was && now) Runtime.Activate(gameObject);
             else if (was && !now) Runtime.Deactivate(gameObject);
         }
-        public void DetachChildren() { foreach (var c in children.ToArray()) c.SetParent(null, true); }
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
@@ -96,7 +87,6 @@ namespace UnityEngine
             }
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * new Vector3(0, 0, 1);
         public Vector3 right => rotation * new Vector3(1, 0, 0);
         public Vector3 up => rotation * new Vector3(0, 1, 0);

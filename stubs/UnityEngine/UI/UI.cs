@@ -9,8 +9,6 @@ namespace UnityEngine.UI
 
     public class Slider : MonoBehaviour
     {
-        public float minValue = 0f;
-        public float maxValue = 1f;
         public float value;
     }
 }
