@@ -231,10 +231,7 @@ public class BattleTests : GameTest
         foreach (int id in new[] { 14, 10, 15, 1 }) Cast(2, id);
         Cast(1, 11);
         string[] shown = EnemySpellToolTip.i.GetComponentsInChildren<CardTemplate>().Select(c => c.Spell.iconName).ToArray();
-        Assert.InRange(shown.Length, 1, 3);
-        Assert.Equal("Fireball", shown.Last());
-        Assert.DoesNotContain("InnerFire", shown);
-        Assert.DoesNotContain("BurningIce", shown);
+        Assert.Equal(new[] { "FireShield", "MentalWeakness", "Fireball" }, shown);
     }
 
     [Fact]

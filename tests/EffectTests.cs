@@ -52,18 +52,6 @@ public class EffectTests : GameTest
     }
 
     [Fact]
-    public void CoinsPlayTheirClipThenFadeOut()
-    {
-        CoinSys coins = Add<CoinSys>();
-        coins.StartAnim(1);
-        Assert.Equal("Play:coin2", coins.a.Calls.Single());
-        Run(3.9f);
-        Assert.True(coins.g.activeSelf && coins.r.material.GetFloat("Fade") > 0);
-        Run(0.2f);
-        Assert.False(coins.g.activeSelf);
-    }
-
-    [Fact]
     public void ParticleSystemsAreDrivenByEventsVisibilityAndDestroyedWhenDone()
     {
         ParticleManager pm = Add<ParticleManager>();

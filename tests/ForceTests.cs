@@ -73,6 +73,7 @@ public class ForceTests
 	{
 		var f = Directional(true, false);
 		f.ForceTurbulence = 2;
+		int turned = 0;
 		for (int i = 0; i < 20; i++)
 		{
 			Vector3 before = f.transform.forward;
@@ -80,7 +81,9 @@ public class ForceTests
 			float angle = (float)(System.Math.Acos(System.Math.Clamp(Vector3.Dot(before, f.transform.forward), -1f, 1f)) * 180 / System.Math.PI);
 			Assert.True(angle < 0.1f || Mathf.Abs(angle - 2f) < 0.1f, "turned " + angle);
 			Assert.True(Mathf.Abs(f.transform.forward.x) < 1e-4f);
+			if (angle > 1f) turned++;
 		}
+		Assert.True(turned > 0);
 	}
 
 	static SphericalForce Spherical()

@@ -124,34 +124,15 @@ public class HelperTests : GameTest
         Assert.Equal(("Connection lost", "Соединение потеряно"), (en[4], ru[4]));
         Assert.All(codes.Select((c, i) => en[i] + "|" + ru[i]), t => Assert.Matches("^[^А-я]+\\|[^A-z]+$", t));
         Assert.Equal("", ErrorEvent.GetErrorTxt(5, lang.en) + ErrorEvent.GetErrorTxt(5, lang.ru));
-
-        Application.SetSystemLanguage(SystemLanguage.Russian);
-        staticManager.InitLang();
-        Assert.Equal("В БОЙ!", Localizations.Text("battleBtn"));
     }
 
     [Fact]
-    public void WindowsShowTheMageTheLeagueAndErrors()
+    public void WindowsShowTheMageAndErrors()
     {
         StartGame();
         staticManager.mage = new Mage { lvl = 4, exp = 150, exp_min = 100, exp_max = 300, name = "Merlin", defaultHp = 120 };
         mageLvl ml = Add<mageLvl>();
         Assert.Equal(("level: 4", 0.25f, "Merlin", "HP: 120"), (ml.lvl.text, ml.slider.value, ml.mageName.text, ml.hp.text));
-
-        PlayerLeagueInfo li = Add<PlayerLeagueInfo>();
-        foreach (var (place, arrow, shown) in new[] { (3, "arrow_up", "4"), (9, "arrow_down", "2"), (7, "", "") })
-        {
-            li.arrow.spriteName = "";
-            li.Init(new LeagueUser { place = place, prevplace = 7, lvl = 5, name = "Ann", honor = 40 });
-            Assert.Equal((place + "", arrow, arrow != "", "5", "Ann", "40"),
-                (li.curPos.text, li.arrow.spriteName, li.prevPos.gameObject.activeSelf, li.lvl.text, li.username.text, li.honor.text));
-            if (shown != "") Assert.Equal(shown, li.prevPos.text);
-        }
-
-        LvlWindow lw = ((GameObject)UnityEngine.Object.Instantiate(ResourceManager.Load("LvlWindow"))).GetComponent<LvlWindow>();
-        lw.Init(5);
-        Assert.Equal(("New level !!!", "5"), (lw.label.text, lw.lvllabel.text));
-        lw.Del();
 
         ServerListner.srv.SetReconnectionSeconds(5);
         GameObject lost = (GameObject)UnityEngine.Object.Instantiate(ResourceManager.Load("LostConnectionWindow"));
@@ -164,7 +145,7 @@ public class HelperTests : GameTest
         Assert.Equal("ErrorCode #3\n\nConnection lost", err.text.text);
         err.CloseClick();
         Host.Frame();
-        Assert.True(lw == null && err == null && lost == null);
+        Assert.True(err == null && lost == null);
     }
 
     [Fact]

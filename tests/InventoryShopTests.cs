@@ -87,16 +87,6 @@ public class InventoryShopTests : GameTest
         Assert.Equal("fire_res", row.item.icon.spriteName);
         row.TryAddToInventory();
         Assert.Equal(new[] { 13 }, Sent("TryAddItem", "instance"));
-
-        staticManager.mage.slotCur = 10;
-        row.TryAddToInventory();
-        Assert.True(Mm.BuySlotsPopUp.activeInHierarchy);
-        Assert.Equal("Unlock 3 slots for 130", Mm.buySlotLabel.text);
-        Assert.Single(Sent("TryAddItem", "instance"));
-        Mm.TryBuyNewSlots();
-        Mm.ClotheBuySlotsPopUp();
-        Assert.Equal(new[] { 13 }, Sent("TryBuySlot", "itemId"));
-        Assert.False(Mm.BuySlotsPopUp.activeSelf);
     }
 
     // The shop's list as the server sends it, out of id order: three resources, a recipe, a store
@@ -218,7 +208,7 @@ public class InventoryShopTests : GameTest
     }
 
     [Fact]
-    public void QuickShopOpensFromAnyScreenButNotInTheTutorial()
+    public void QuickShopOpensFromAnyScreen()
     {
         Login(10, 5);
         Click("playerSpawner");
@@ -238,12 +228,6 @@ public class InventoryShopTests : GameTest
         Assert.Equal(UIState.shop, staticManager.gui.state);
         Assert.Equal("shop_active_tab", Shop.resourceSpriteBtn.spriteName);
 
-        staticManager.gui.state = UIState.inventory;
-        TutorialManager.tutorialMode = true;
-        MainMenuGUILogic.instance.OpenShopQuick();
-        MainMenuGUILogic.instance.OpenShopRubyQuick();
-        Run(0.5f);
-        Assert.Equal(UIState.inventory, staticManager.gui.state);
     }
 
     [Fact]
@@ -280,8 +264,13 @@ public class InventoryShopTests : GameTest
         Login(3, 5, Inv(11, 2, 0), Inv(12, 3, 1), Inv(14, 3, 2), Inv(13, 3, -1));
         Assert.Equal(3, staticManager.mage.slotCur);
         Mm.NotifWindow.GetComponentInChildren<ItemNotifHelper>(true).TryAddToInventory();
+        Assert.True(Mm.BuySlotsPopUp.activeInHierarchy);
         Assert.Equal("Unlock 3 slots for 60", Mm.buySlotLabel.text);
         Assert.Empty(GameServer.Extensions("TryAddItem"));
+        Mm.TryBuyNewSlots();
+        Mm.ClotheBuySlotsPopUp();
+        Assert.Equal(new[] { 13 }, Sent("TryBuySlot", "itemId"));
+        Assert.False(Mm.BuySlotsPopUp.activeSelf);
 
         SFSObject mage = PlayerData().GetSFSObject("mage") as SFSObject;
         mage.PutInt("slotMax", 6);

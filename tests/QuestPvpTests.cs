@@ -87,25 +87,13 @@ public class QuestPvpTests : GameTest
         Assert.Equal("zone 3", Pve.window_name.text);
     }
 
-    [Theory]
-    [InlineData("0", 3)]
-    [InlineData("", 3)]
-    [InlineData("Hello", 2)]   // another point: no dialog
-    public void QuestWindowOpensAtOnceWithoutDialog(string dialog3, int point)
-    {
-        Login(dialog3);
-        Point(point).OnClick();
-        Assert.False(Dialog.gameObject.activeSelf);
-        Assert.True(MainMenuManager.inst.pveLogic.activeSelf);
-        Assert.Equal("zone " + point, Pve.window_name.text);
-    }
-
     [Fact]
     public void QuestWindowShowsTheZoneAndSendsTryQuest()
     {
-        Login("0");
+        Login("0");   // no dialog: the window opens at once
         Point(3).OnClick();
         Frames(2);
+        Assert.False(Dialog.gameObject.activeSelf);
         PveLogic w = Pve;
         Assert.Equal(("Ogre 3", "ogre3", "3"), (w.window_enemy_name.text, w.window_enemy_icon.spriteName, w.window_enemy_spellLvl.text));
         Assert.Equal(("FireSchool_big", "10"), (w.window_reward_res.spriteName, w.window_reward_res_count.text));
@@ -131,8 +119,9 @@ public class QuestPvpTests : GameTest
     {
         Application.SetSystemLanguage(SystemLanguage.Russian);
         Login();
-        Point(2).OnClick();
+        Point(2).OnClick();   // not the current point: no dialog
         PveLogic w = Pve;
+        Assert.False(Dialog.gameObject.activeSelf);
         Assert.Equal("Огр 2", w.window_enemy_name.text);
         Assert.Equal(("IceSchool_big", "5"), (w.window_reward_res.spriteName, w.window_reward_res_count.text));
         Assert.False(w.frame_item.activeSelf);   // its first-time item is not given again
@@ -271,6 +260,10 @@ public class QuestPvpTests : GameTest
         Assert.Single(GameServer.Extensions("GetLeaderBoard"));
         Assert.Equal(3, lb.content.childCount);
         Assert.Equal("panel_1: 1 9 Ann 100 arrow_up 2", Row(lb.content.GetChild(0)));
+        Back();
+        Host.Run(300, 1f);
+        OpenLeaderBoard(reply: false);
+        Assert.Equal(2, GameServer.Extensions("GetLeaderBoard").Count);
     }
 
     [Fact]

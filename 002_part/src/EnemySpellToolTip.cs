@@ -18,7 +18,7 @@ public class EnemySpellToolTip : MonoBehaviour {
 	}
 
 	void Update(){
-		if(list.Count >= MAXCOUNT)
+		if(list.Count > MAXCOUNT)
 		{
 			Destroy (list[0].gameObject);
 			list.RemoveAt(0);

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Security.Cryptography;
@@ -66,7 +65,7 @@ using Sfs2X.Requests;
  *   ShopBuy, CheckMyBill        {}                        purchase done
  *   TryInGameReg                {}                        registration done: no longer a guest
  *   BattleState                 {player {battlePlayer}, enemy {battlePlayer},
- *                                scene {matchstate, curturn}, timer} (send before the game room join)
+ *                                scene {matchstate, curturn}} (send before the game room join)
  *   ChooseDeck                  {decks [BattleDeckInfo {id, availibleSpells}]} up to 5
  *   SpellCast                   {caster, spellId, lvl, value}  caster targetEnum; value damage
  *   BattleEnd                   {loser, reward {Reward}}  loser targetEnum
@@ -174,7 +173,6 @@ public static class EventManager
 	/// </summary>
 	public static void LoadLevel(int level)
 	{
-		staticManager.gui.LoadLevelValue = 0;
 		Application.LoadLevel("magician_room");
 		staticManager.gui.LoadLevelValue = 1;
 	}
@@ -184,7 +182,6 @@ public static class EventManager
 	/// </summary>
 	public static void LoadBattleLevel(int level)
 	{
-		staticManager.gui.LoadLevelValue = 0;
 		Application.LoadLevel("battle");
 		staticManager.gui.LoadLevelValue = 1;
 	}
@@ -414,8 +411,6 @@ public static class EventManager
 			staticManager.BattleScene = new battleScene(data.GetSFSObject("scene"));
 		if (BattleGUIManager.inst == null)
 			return;
-		if (data.ContainsKey("timer"))
-			BattleGUIManager.inst.timer = data.GetInt("timer");
 		if (staticManager.BattleScene.state != MatchState.chooseDecks)
 			BattleGUIManager.inst.bDecksGo.SetActive(false);
 		// The coin shows who begins: clip coin1 for the player, coin2 for the enemy.

@@ -19,7 +19,7 @@ public static class LocalNotification
 
 	/// <summary>
 	/// When all three sources are full (rate × seconds since the last click reaches maxValue, as
-	/// ResourceSourceHelper fills them), and when the first deck's cooldown ends.
+	/// ResourceSourceHelper fills them), and when the earliest deck cooldown ends.
 	/// </summary>
 	public static void Test()
 	{

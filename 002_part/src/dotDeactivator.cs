@@ -1,15 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// On a dot, buff or debuff effect: switches the effect off when the server no longer lists it.
+/// On a dot, buff or debuff effect: switches the effect off when it is replaced, when the server no
+/// longer lists it, or when the match ends.
 /// </summary>
 public class dotDeactivator : MonoBehaviour
 {
 	public void Deacticvate()
 	{
-		// The particles stop emitting and the ones already out fade before the object goes.
-		foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>())
-			ps.Stop();
-		Destroy(gameObject, 1f);
+		Destroy(gameObject);
 	}
 }
