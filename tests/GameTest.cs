@@ -82,6 +82,20 @@ public abstract class GameTest : IDisposable
         Host.Frame();
     }
 
+    // A finger drag across the screen, outside the UI, as the swipe handlers read it.
+    protected static void Swipe(float fromX, float toX, float y = 100)
+    {
+        UICamera.hoveredObject = UICamera.fallThrough;
+        Input.mousePosition = new Vector3(fromX, y, 0);
+        Input.SetMouseButton(0, true);
+        Host.Frame();
+        Input.mousePosition = new Vector3(toX, y, 0);
+        Input.SetMouseButton(0, false);
+        Frames(10);
+    }
+
+    protected static void Back() { MainMenuManager.inst.backBtn.GetComponent<changeStateBtnBack>().EventClick(); Frames(2); }
+
     protected static SFSObject Obj(params object[] kv)
     {
         SFSObject o = new SFSObject();

@@ -129,7 +129,7 @@ public class InventoryShopTests : GameTest
             new[] { shown[0].iconRes.spriteName, shown[0].topText.text, shown[0].btn_icon.spriteName, shown[0].btn_value.text, shown[0].btn_lbl.text });
         Assert.Equal("50", shown[1].topText.text);
 
-        Swipe(800, 300);
+        Swipe(800, 300, 700);
         Assert.Equal(new[] { "250" }, Shown().Select(t => t.topText.text));
         Assert.Equal(new[] { "Page_inactive", "Page_active" }, Pages());
         Shop.pagesGrid.GetComponentsInChildren<shopPageHelper>()[0].OnClick();
@@ -151,16 +151,6 @@ public class InventoryShopTests : GameTest
     }
 
     // A swipe over the shop: press at one x, release at another.
-    static void Swipe(float fromX, float toX)
-    {
-        UICamera.hoveredObject = UICamera.fallThrough;
-        Input.mousePosition = new Vector3(fromX, 700, 0);
-        Input.SetMouseButton(0, true);
-        Host.Frame();
-        Input.mousePosition = new Vector3(toX, 700, 0);
-        Input.SetMouseButton(0, false);
-        Frames(10);
-    }
 
     [Fact]
     public void ShopBuysWithCoinsTheStoreAndAds()
@@ -304,14 +294,14 @@ public class InventoryShopTests : GameTest
     {
         Login(10, 5);
         OpenShop();
-        Swipe(300, 800);
+        Swipe(300, 800, 700);
         Assert.Equal(0, Shop.curPage);
-        Swipe(800, 300);
-        Swipe(800, 300);
+        Swipe(800, 300, 700);
+        Swipe(800, 300, 700);
         Assert.Equal(1, Shop.curPage);
         Assert.Equal(new[] { "250" }, Shown().Select(t => t.topText.text));
         Shop.OpenSpellsTab();
-        Swipe(800, 300);
+        Swipe(800, 300, 700);
         Assert.Equal("Fireball", Assert.Single(Shown()).label.text);
     }
 

@@ -46,7 +46,6 @@ public class QuestPvpTests : GameTest
     static PveLogic Pve => Object.FindObjectOfType<PveLogic>();
     static PveDialog Dialog => MainMenuManager.inst.pveDialog;
     static MainMenuGUILogic Gui => MainMenuGUILogic.instance;
-    static void Back() => MainMenuManager.inst.backBtn.GetComponent<changeStateBtnBack>().EventClick();
 
     [Fact]
     public void QuestMapMarksPointsByProgress()

@@ -83,18 +83,7 @@ public class SpellBookTests : GameTest
         Frames(2);
     }
 
-    static void Swipe(float fromX, float toX)
-    {
-        UICamera.hoveredObject = UICamera.fallThrough;
-        Input.mousePosition = new Vector3(fromX, 100, 0);
-        Input.SetMouseButton(0, true);
-        Host.Frame();
-        Input.mousePosition = new Vector3(toX, 100, 0);
-        Input.SetMouseButton(0, false);
-        Frames(2);
-    }
 
-    static void Back() { MainMenuManager.inst.backBtn.GetComponent<changeStateBtnBack>().EventClick(); Frames(2); }
 
     static void Server(params object[] kv) { GameServer.SendExtension("UpdatePlayer", Obj(kv)); Frames(3); }
 

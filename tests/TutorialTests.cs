@@ -176,18 +176,6 @@ public class TutorialTests : GameTest
 
     static SpellHelper Card(int id) => System.Array.Find(Object.FindObjectsOfType<SpellHelper>(), c => c._spell != null && c._spell.id == id);
 
-    // Swipes across the open book, below the room's colliders: left turns forward, right back.
-    static void Swipe(float dx)
-    {
-        Input.mousePosition = new Vector3(640, 50, 0);
-        UICamera.hoveredObject = UICamera.fallThrough;
-        Input.SetMouseButton(0, true);
-        Host.Frame();
-        Input.mousePosition = new Vector3(640 + dx, 50, 0);
-        Input.SetMouseButton(0, false);
-        Frames(2);
-    }
-
     [Fact]
     public void BookStepsFollowPagesCardsAndUpgrades()
     {
@@ -197,12 +185,12 @@ public class TutorialTests : GameTest
         Click("bookmark2");
         Run(1);
         Step(35);
-        Swipe(-300);
+        Swipe(640, 340, 50);   // below the room's colliders
         Assert.Equal(1, Book.currentPage);
         Assert.Equal(36, Sent());
 
         Step(36);
-        Swipe(300);
+        Swipe(640, 940, 50);
         Assert.Equal(1, Book.currentPage);
         Card(11).btn_Click();
         Assert.Equal(37, Sent());
@@ -219,7 +207,7 @@ public class TutorialTests : GameTest
         Step(39);
         Assert.Equal(40, Sent());
         Step(40);
-        Swipe(-300);
+        Swipe(640, 340, 50);
         Assert.Equal(0, Book.currentPage);
         Card(1).btn_Click();
         Assert.Equal(41, Sent());
