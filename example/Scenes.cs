@@ -26,10 +26,10 @@ public static class Scenes
         registered = true;
         Host.RegisterScene(Loading, BuildLoading);
         Host.RegisterScene(Room, BuildRoom);
-        Host.RegisterScene(Battle, BuildBattle);
+        Host.RegisterScene(Battle, () => BuildBattle(false));
     }
 
-    public static void BuildLoading()
+    static void BuildLoading()
     {
         prefabs = null;
         MainCamera();
@@ -39,7 +39,7 @@ public static class Scenes
         Activate();
     }
 
-    public static void BuildRoom()
+    static void BuildRoom()
     {
         prefabs = null;
         BuildResources();
@@ -125,6 +125,7 @@ public static class Scenes
         Child<TweenPosition>("pointer", mm.tutorial_helpers[22].transform);
         Fill(rh); Fill(gl); Fill(mm, 6, "playerGo");
         BuildBattleEnter(mm, pve, lb);
+        mm.backBtn.AddComponent<changeStateBtnBack>();
         mm.shopSuccess.go.SetActive(false);
         foreach (GameObject h in mm.tutorial_helpers) h.SetActive(false);
         gl.rega_charname.transform.parent = gl.rega_gender.transform.parent = mm.CreateCharWindow.transform;
@@ -143,14 +144,14 @@ public static class Scenes
         su.speedUpGo = su.gameObject;   // the window's script sits on the window: it counts down only while open
         foreach (UILabel l in new[] { su.speedUp_name, su.speedUp_time, su.speedUp_price }) l.transform.parent = su.speedUpGo.transform;
         foreach (GameObject w in new[] { mm.Whatsnew, mm.CreateCharWindow, mm.gradePopup, mm.BuySlotsPopUp, mm.NotifWindow,
-            mm.GMTool, mm.inGameRega, mm.OptionWindow, mm.battleEnterUI, mm.gradeHUDgo, mm.loadingSprite, mm.regaSys, su.speedUpGo, mm.notDeckWin.gameObject, mm.leaderboardGo, mm.pvpLogic, mm.pveLogic })
+            mm.GMTool, mm.inGameRega, mm.OptionWindow, mm.battleEnterUI, mm.gradeHUDgo, mm.loadingSprite, mm.regaSys, su.speedUpGo, mm.notDeckWin.gameObject, mm.leaderboardGo, mm.pvpLogic, mm.pveLogic, mm.pveDialog.gameObject })
             w.SetActive(false);
         mm.regaSys.SetActive(true);   // the register screen is up at the start; the other states hide it
         Activate();
     }
 
     // The battle screen behind the door: its header, the quest map with its points, and the league
-    // prizes of the leaderboard window; the back button of the menu.
+    // prizes of the leaderboard window.
     static void BuildBattleEnter(MainMenuManager mm, PveLogic pve, LeaderBoard lb)
     {
         BattleUI bui = Fill(mm.battleEnterUI.AddComponent<BattleUI>());
@@ -174,8 +175,6 @@ public static class Scenes
             prize.prizeLvl = i;
             prize.go.SetActive(false);
         }
-        mm.backBtn.AddComponent<changeStateBtnBack>();
-        mm.pveDialog.gameObject.SetActive(false);
     }
 
     // The spell book with its deck tile and spell card prefabs (a card drags a hidden clone of
@@ -215,8 +214,6 @@ public static class Scenes
         }
         return book;
     }
-
-    public static void BuildBattle() => BuildBattle(false);
 
     // The offline duel against the bot: the battle scene with a BotManager that sets up both sides.
     public static void BuildBotDuel() => BuildBattle(true);
@@ -434,5 +431,5 @@ public static class Scenes
         return lines;
     }
 
-    public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+    static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 }

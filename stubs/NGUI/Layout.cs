@@ -4,13 +4,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Lays out its active children in cells: child i at (col * cellWidth, -row * cellHeight, 0),
-// maxPerLine cells per row (0 = one row).
+// Lays out its active children in one row of cells: child i at (i * cellWidth, 0, 0).
 public class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
-    public int maxPerLine;
     public bool repositionNow;
 
     void Start() { Reposition(); }
@@ -46,10 +43,7 @@ public class UIGrid : MonoBehaviour
         {
             Transform child = transform.GetChild(c);
             if (!child.gameObject.activeSelf) continue;
-            int col = maxPerLine > 0 ? i % maxPerLine : i;
-            int row = maxPerLine > 0 ? i / maxPerLine : 0;
-            child.localPosition = new Vector3(col * cellWidth, -row * cellHeight, 0f);
-            i++;
+            child.localPosition = new Vector3(i++ * cellWidth, 0f, 0f);
         }
     }
 }
