@@ -256,7 +256,7 @@ public class BattleTests : GameTest
         Cast(2, 14);
         GameServer.SendExtension("BattleEnd", Obj("loser", 2, "reward", Obj("res", "fi:50", "xp", 0, "honor", 5, "item", 1)));
         Run(1.1f);
-        Assert.Contains("SetInteger:Loser,1", Anim(false));
+        Assert.Contains("SetInteger:Loser,1", Anim(true));
         Assert.True(Bpm(false).buffs[14] == null);
         winWindow win = Gui.winPopup.GetComponent<winWindow>();
         Assert.True(win.gameObject.activeSelf);
@@ -271,13 +271,13 @@ public class BattleTests : GameTest
     }
 
     [Fact]
-    public void DefeatMakesTheEnemyKneelAndShowsOnlyWhatWasWon()
+    public void DefeatMakesThePlayerKneelAndShowsOnlyWhatWasWon()
     {
         EnterBattle();
         GameServer.SendExtension("BattleEnd", Obj("loser", 1, "reward", Obj("res", "ar:7", "xp", 20, "item", 99)));
         Frames(2);
-        Assert.Contains("SetInteger:Loser,1", Anim(true));
-        Assert.DoesNotContain("SetInteger:Loser,1", Anim(false));
+        Assert.Contains("SetInteger:Loser,1", Anim(false));
+        Assert.DoesNotContain("SetInteger:Loser,1", Anim(true));
         winWindow win = Gui.winPopup.GetComponent<winWindow>();
         Assert.Equal(new[] { "ArcaneSchool_big", "7", "20" }, new[] { win.res_icon.spriteName, win.res_value.text, win.xp_value.text });
         Assert.Equal(new[] { true, false }, new[] { win.xp_go.activeSelf, win.honor_go.activeSelf });

@@ -233,7 +233,7 @@ public class EffectTests : GameTest
     }
 
     [Fact]
-    public void TheBookSheetsRenderTextureIsSizedByTheScreenAndClicksThePagesButton()
+    public void TheBookSheetsRenderTextureIsSizedByTheScreenAndRemovesItsObject()
     {
         RenderTextureTest Make()
         {
@@ -247,40 +247,9 @@ public class EffectTests : GameTest
         Screen.SetSize(2560, 1440);
         RenderTextureTest t = Make();
         Assert.Equal((2932, 2048), (t.rendTex.width, t.rendTex.height));
-        Object.Destroy(t.gameObject);
         Screen.SetSize(1280, 720);
         Assert.Equal((1466, 1024), ((t = Make()).rendTex.width, t.rendTex.height));
-
-        Go("cam", typeof(Camera)).tag = "MainCamera";
-        GameObject sheet = Go("sheet_main001", typeof(BoxCollider));
-        sheet.GetComponent<BoxCollider>().size = new Vector3(2, 2, 0.1f);
-        sheet.transform.position = new Vector3(0, 0, 5);
-        t.rendCam = Go("rendCam", typeof(Camera)).GetComponent<Camera>();
-        t.rendCam.transform.position = new Vector3(100, 0, 0);
-        t.book = Add<BookAnimatorManager>(Go("book", typeof(BoxCollider)));
-        t.book.OpenBook();
-        // page 1's cell: the left third of the lower half of the render camera's view
-        GUIMenuButton Button(string n, float x, float y)
-        {
-            GameObject b = Go(n, typeof(UIButton));
-            b.AddComponent<BoxCollider>().size = new Vector3(6, 5, 1);
-            b.transform.position = new Vector3(100 + x, y, 10);
-            GUIMenuButton m = Add<GUIMenuButton>(b);
-            foreach (GameObject g in m.Activate) g.SetActive(false);
-            return m;
-        }
-        GUIMenuButton cell = Button("cell1", -6.5f, -2.8f), other = Button("cell2", 0, -2.8f);
-        Input.mousePosition = new Vector3(640, 360, 0);
         Host.Frame();
-        Assert.Equal((UIButtonColor.State.Hover, UIButtonColor.State.Normal), (cell.GetComponent<UIButton>().state, other.GetComponent<UIButton>().state));
-        UICamera.hoveredObject = new GameObject("ui");
-        Input.SetMouseButton(0, true);
-        Host.Frame();
-        Assert.False(cell.Activate[0].activeSelf);
-        UICamera.hoveredObject = null;
-        Input.SetMouseButton(0, false);
-        Input.SetMouseButton(0, true);
-        Host.Frame();
-        Assert.True(cell.Activate[0].activeSelf && !other.Activate[0].activeSelf);
+        Assert.True(t == null);
     }
 }

@@ -107,10 +107,17 @@ public class ForceTests
 		Near(new Vector3(0, -1 + 0.981f, 0), f.Cloths[0].externalAcceleration);
 		Near(new Vector3(-1, 0, 0), f.ParticleSystems[0].localVelocity);
 
-		// One cloth out of range clears every cloth.
+		// A cloth out of range is cleared alone; an emitter under a parent is pulled by its world position.
 		f.Cloths = new[] { f.Cloths[0], At<Cloth>(new Vector3(9, 0, 0)) };
+		f.Cloths[1].externalAcceleration = Vector3.one;
+		var parent = new GameObject("parent");
+		parent.transform.position = new Vector3(0, 0, 2);
+		f.ParticleSystems[0].transform.parent = parent.transform;
+		f.ParticleSystems[0].transform.localPosition = Vector3.zero;
 		Host.Frame();
-		Near(Vector3.zero, f.Cloths[0].externalAcceleration);
+		Near(new Vector3(0, -1 + 0.981f, 0), f.Cloths[0].externalAcceleration);
+		Near(Vector3.zero, f.Cloths[1].externalAcceleration);
+		Near(new Vector3(0, 0, -1), f.ParticleSystems[0].localVelocity);
 
 		f.OnDrawGizmosSelected();
 		Assert.Equal("DrawWireSphere", Gizmos.Calls[0].Kind);

@@ -235,9 +235,9 @@ public class InventoryShopTests : GameTest
     }
 
     [Theory]
-    [InlineData(130, true)]
-    [InlineData(131, false)]
-    public void SlotsButtonBuysOnlyWithMoreRubiesThanThePrice(int rubies, bool opensShop)
+    [InlineData(129, true)]
+    [InlineData(130, false)]
+    public void SlotsButtonBuysWhenTheRubiesCoverThePrice(int rubies, bool opensShop)
     {
         Login(10, rubies);
         Click("playerSpawner");

@@ -10,9 +10,9 @@ public class QuestPvpTests : GameTest
 {
     static int end;   // the league week's end, set at login to 2:00:30 ahead
 
-    static SFSObject Quest(int zone, string dialog, int reqLvl, string res, string loopRes, ISFSArray items) =>
+    static SFSObject Quest(int zone, string dialog, int reqLvl, string res, string loopRes, ISFSArray items, ISFSArray loopItems = null) =>
         Obj("zone", zone, "dialog", dialog, "req_lvl", reqLvl, "reward_xp", 10 * zone, "reward_res", res, "isLoop", false,
-            "loop_reward_xp", zone, "loop_reward_res", loopRes, "reward_items_data", items, "loop_reward_items_data", Arr(),
+            "loop_reward_xp", zone, "loop_reward_res", loopRes, "reward_items_data", items, "loop_reward_items_data", loopItems ?? Arr(),
             "bot", Obj("name_en", "Ogre " + zone, "name_ru", "Огр " + zone, "icon", "ogre" + zone, "gender", 1, "spellLvl", zone));
 
     static SFSObject Item1() => Obj("itemId", 1);
@@ -24,7 +24,8 @@ public class QuestPvpTests : GameTest
         Obj("curPlace", place, "prevPlace", prev, "lvl", 10 - place, "name", name, "honor", 100 * place, "power", 50 + place, "gender", place - 1);
 
     // A mage at level 3 who cleared zones 1 and 2, with or without a league (his own entry: 4th, was 6th).
-    void Login(string dialog3 = "Hello@@World@Go", bool league = true)
+    // With mageAgain the server then sends the mage (its league too) without "leagueUser".
+    void Login(string dialog3 = "Hello@@World@Go", bool league = true, bool mageAgain = false)
     {
         end = staticManager.GetUnixTime() + 7230;
         SFSObject d = PlayerData();
@@ -34,9 +35,14 @@ public class QuestPvpTests : GameTest
             d.GetSFSObject("mage").PutSFSObject("league", League());
             d.PutSFSObject("leagueUser", User(4, 6, "Merlin"));
         }
-        d.PutSFSArray("questList", Arr(Quest(1, "0", 1, "fi:1", "fi:1", Arr()), Quest(2, "0", 1, "fi:20", "fr:5", Arr(Item1())),
+        d.PutSFSArray("questList", Arr(Quest(1, "0", 1, "fi:1", "fi:1", Arr(), Arr(Item1())), Quest(2, "0", 1, "fi:20", "fr:5", Arr(Item1())),
             Quest(3, dialog3, 2, "fi:10", "fr:3", Arr(Item1(), Item1(), Item1(), Item1())), Quest(4, "", 5, "ar:40", "ar:4", Arr())));
         LoginPlayer(data: d);
+        if (mageAgain)
+        {
+            GameServer.SendExtension("UpdatePlayer", Obj("mage", d.GetSFSObject("mage")));
+            Frames(2);
+        }
         Click("door_frame");
         Frames(3);
     }
@@ -111,6 +117,10 @@ public class QuestPvpTests : GameTest
         Assert.Equal(UIState.mageroom_battleUI, staticManager.gui.state);
         Assert.False(MainMenuManager.inst.pveLogic.activeSelf);
         Assert.True(MainMenuManager.inst.battleEnterUI.activeSelf);
+
+        Point(1).OnClick();   // its one repeat item: the other slots are hidden again
+        for (int i = 0; i < w.frame_item_comp.Length; i++)
+            Assert.Equal(i < 1, w.frame_item_comp[i].gameObject.activeSelf);
     }
 
     [Fact]
@@ -145,7 +155,7 @@ public class QuestPvpTests : GameTest
     [Fact]
     public void BattleScreenShowsTheMageAndJoinsBattles()
     {
-        Login();
+        Login(mageAgain: true);
         BattleUI ui = Object.FindObjectOfType<BattleUI>();
         Assert.Equal(("3", "Merlin", "4 place at Silver"), (ui.mageLvl.text, ui.mageName.text, ui.leaguePlace.text));
         Assert.Equal(Localizations.Text("battleMotivateText1"), ui.motivateTxt1.text);

@@ -75,16 +75,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 						UnityEngine.Physics.gravity/10f;
 				}
 				else {
-					// The inner test repeats the outer distance, so it holds for every j. One
-					// cloth out of range clears all cloths, including ones already set earlier in
-					// this pass. Cloths later in the array are set again, so the result depends on
-					// array order.
-					for (int j = 0; j < Extensions.get_length(Cloths); j++) {
-						if (single > ForceRange) {
-							UnityEngine.Cloth otherCloth = Cloths[j];
-							otherCloth.externalAcceleration = new UnityEngine.Vector3(0f, 0f, 0f);
-						}
-					}
+					cloth.externalAcceleration = new UnityEngine.Vector3(0f, 0f, 0f);
 				}
 			}
 		}
@@ -92,7 +83,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 			for (int i = 0; i < Extensions.get_length(ParticleSystems); i++) {
 				float single = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
 				if (single <= ForceRange) {
-					UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.localPosition;
+					UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
 					UnityEngine.Vector3 vector = offset.normalized;
 					ParticleSystems[i].localVelocity = vector*ForceSpeed;
 				}
@@ -154,7 +145,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 				for (i = 0; i < Extensions.get_length(ParticleSystems); i++) {
 					single = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
 					if (single <= ForceRange) {
-						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.localPosition;
+						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
 						UnityEngine.Vector3 vector = offset.normalized;
 						ParticleSystems[i].localVelocity = vector*ForceSpeed;
 					}
@@ -205,13 +196,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 							UnityEngine.Physics.gravity/10f;
 					}
 					else if (single > ForceRange) {
-						for (int j = 0; j < Extensions.get_length(Cloths); j++) {
-							if (single > ForceRange) {
-								UnityEngine.Cloth otherCloth = Cloths[j];
-								otherCloth.externalAcceleration =
-									new UnityEngine.Vector3(0f, 0f, 0f);
-							}
-						}
+						cloth.externalAcceleration = new UnityEngine.Vector3(0f, 0f, 0f);
 					}
 				}
 			}
@@ -219,7 +204,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 				for (int i = 0; i < Extensions.get_length(ParticleSystems); i++) {
 					float single = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
 					if (single <= ForceRange) {
-						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.localPosition;
+						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
 						UnityEngine.Vector3 vector = offset.normalized;
 						ParticleSystems[i].localVelocity = vector*ForceSpeed;
 					}
@@ -284,13 +269,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 							UnityEngine.Physics.gravity/10f;
 					}
 					else {
-						for (int j = 0; j < Extensions.get_length(Cloths); j++) {
-							if (single > ForceRange) {
-								UnityEngine.Cloth otherCloth = Cloths[j];
-								otherCloth.externalAcceleration = 
-									new UnityEngine.Vector3(0f, 0f, 0f);
-							}
-						}
+						cloth.externalAcceleration = new UnityEngine.Vector3(0f, 0f, 0f);
 					}
 				}
 			}
@@ -298,7 +277,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 				for (int i = 0; i < Extensions.get_length(ParticleSystems); i++) {
 					float single = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
 					if (single <= ForceRange) {
-						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.localPosition;
+						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
 						UnityEngine.Vector3 vector = offset.normalized;
 						ParticleSystems[i].localVelocity = vector*ForceSpeed;
 					}

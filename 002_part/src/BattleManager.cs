@@ -247,7 +247,7 @@ public class BattleManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The target names the loser, so the opposite avatar kneels. All lingering effects are then
+    /// The target names the winner, so the opposite avatar kneels. All lingering effects are then
     /// cleared on both sides.
     /// </summary>
     public static void PlayWin(targetEnum target)

@@ -212,9 +212,10 @@ public static class EventManager
 			ShopManager.inst.SetBD(ShopItem.GetArray(data.GetSFSArray("items")));
 			break;
 		case "GetLeaderBoard":
+			LeagueUser me = OwnLeagueLine();
 			if (data.ContainsKey("league"))
 				staticManager.mage.league = new League(data.GetSFSObject("league"));
-			SetLeagueUser(data);
+			SetLeagueUser(data, me);
 			LeaderBoard.inst.SetBD(LeagueUser.fromArray(data.GetSFSArray("users")));
 			break;
 		case "GetPvpData":
@@ -271,7 +272,7 @@ public static class EventManager
 		case "BattleEnd":
 			targetEnum loser = (targetEnum)data.GetInt("loser");
 			staticManager.BattleScene.state = MatchState.finish;
-			BattleManager.PlayWin(loser);
+			BattleManager.PlayWin(loser == targetEnum.bot ? targetEnum.player : targetEnum.bot);
 			winWindow win = BattleGUIManager.inst.winPopup.GetComponent<winWindow>();
 			win.name_victory.text = Localizations.Text(loser == targetEnum.bot ? "victory" : "defeat");
 			win.Init(data.ContainsKey("reward") ? new Reward(data.GetSFSObject("reward")) : new Reward());
@@ -289,6 +290,7 @@ public static class EventManager
 	static void ApplyPlayer(ISFSObject data)
 	{
 		int upgraded = 0;	// a spell whose level rose: the book plays its school's effect
+		LeagueUser me = OwnLeagueLine();
 		if (data.ContainsKey("mage"))
 		{
 			int oldLvl = staticManager.mage != null ? staticManager.mage.lvl : 0;
@@ -296,7 +298,7 @@ public static class EventManager
 			if (oldLvl > 0 && staticManager.mage.lvl > oldLvl)
 				staticManager.newLvl = staticManager.mage.lvl;
 		}
-		SetLeagueUser(data);
+		SetLeagueUser(data, me);
 		if (data.ContainsKey("res"))
 			SetFields(staticManager.gui, data.GetSFSObject("res"));
 		if (data.ContainsKey("player"))
@@ -367,10 +369,17 @@ public static class EventManager
 		EventAggregator.UpdatePlayer.Publish(data.ContainsKey("deckId") ? data.GetInt("deckId") : 0);
 	}
 
-	static void SetLeagueUser(ISFSObject data)
+	static LeagueUser OwnLeagueLine()
 	{
-		if (staticManager.mage != null && staticManager.mage.league != null && data.ContainsKey("leagueUser"))
-			staticManager.mage.league.me = new LeagueUser(data.GetSFSObject("leagueUser"));
+		return staticManager.mage != null && staticManager.mage.league != null ? staticManager.mage.league.me : null;
+	}
+
+	// A new league without "leagueUser" keeps the player's line from before (an empty one when there was none).
+	static void SetLeagueUser(ISFSObject data, LeagueUser before)
+	{
+		if (staticManager.mage != null && staticManager.mage.league != null)
+			staticManager.mage.league.me = data.ContainsKey("leagueUser") ? new LeagueUser(data.GetSFSObject("leagueUser"))
+				: staticManager.mage.league.me ?? before ?? new LeagueUser();
 	}
 
 	static Dictionary<int, ResourcePrices> Prices(ISFSArray a)

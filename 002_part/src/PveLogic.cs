@@ -68,6 +68,8 @@ public class PveLogic : MonoBehaviour
             req_lvl_name.text = string.Format(Localizations.Text("needLvl"), info.req_lvl);
         }
 
+        foreach (ItemComponent slot in frame_item_comp)
+            slot.gameObject.SetActive(false);
         if (info.buttonId >= staticManager.mage.activeQuest+1)
         {
             if (info.rewards.Length > 0)
@@ -79,8 +81,6 @@ public class PveLogic : MonoBehaviour
                     // Only three reward slots exist, and any further rewards are left out.
                     if (i < 3)
                     {
-                        // Slots are only switched on here, so ones left from an earlier zone with
-                        // more rewards stay visible.
                         frame_item_comp[i].gameObject.SetActive(true);
                         frame_item_comp[i].toQuest(info.rewards[i]);
                     }

@@ -15,6 +15,8 @@ public class RenderTextureTest : MonoBehaviour
 
 	private void Awake()
 	{
+		// Destroy is deferred, so the render texture is still resized during this Awake.
+		UnityEngine.Object.Destroy(base.gameObject);
 		// Screens taller than 1200 pixels get twice the resolution (2932x2048 against 1466x1024)
 		// at the same aspect ratio.
 		if (Screen.height > 1200)

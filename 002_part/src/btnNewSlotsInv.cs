@@ -13,8 +13,7 @@ public class btnNewSlotsInv : MonoBehaviour {
 	
 	public void click(){
 		
-		// An equal balance also opens the premium shop rather than buying.
-		if (((staticManager.mage.slotMax + 3) * staticManager.baseSlotPrice) >= (staticManager.gui.player_Res_Hard)){
+		if (((staticManager.mage.slotMax + 3) * staticManager.baseSlotPrice) > (staticManager.gui.player_Res_Hard)){
 			MainMenuGUILogic.instance.OpenShopRubyQuick();	
 		}else {
 			EventManager.TryBuySlot(0);
