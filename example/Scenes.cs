@@ -8,7 +8,7 @@ using UnityEngine;
 
 public static class Scenes
 {
-    public const string Loading = "npc-games-logo", Room = "magician_room", Battle = "battle";
+    public const string Loading = "npc-games-logo", Room = "magician_room", Battle = "battle", BotDuel = "bot_duel";
     // The spells' icon names (BotManager's table); the battle loads "<icon>_bullet" and "<icon>_dot".
     public static readonly string[] SpellIcons = { "Fireball", "IceShards", "Explosion", "ColdMind", "ArcaneStrength",
         "Freeze", "EnergyShield", "FireArrow", "Meteor", "FireShield", "BurningIce", "Subzero", "IceShield", "InnerFire", "MentalWeakness" };
@@ -27,6 +27,7 @@ public static class Scenes
         Host.RegisterScene(Loading, BuildLoading);
         Host.RegisterScene(Room, BuildRoom);
         Host.RegisterScene(Battle, () => BuildBattle(false));
+        Host.RegisterScene(BotDuel, () => BuildBattle(true));   // the offline duel against the bot: a BotManager sets up both sides
     }
 
     static void BuildLoading()
@@ -96,7 +97,7 @@ public static class Scenes
         LeaderBoard lb = Child<LeaderBoard>("LeaderBoard", ui.transform);
         lb.userPref = Prefab("userPref", typeof(PlayerLeagueInfo));
         mm.leaderboardGo = Fill(lb).gameObject;
-        PveLogic pve = Fill(Child<PveLogic>("PveLogic", ui.transform));
+        PveLogic pve = Fill(Child<PveLogic>("PveLogic", ui.transform), 3);
         mm.pveLogic = pve.pvewindow;   // the quest window: PveLogic shows it, the menu hides it
         mm.pvpLogic = Fill(Child<PvPChoose>("PvPChoose", ui.transform)).gameObject;
         mm.OptionWindow = Fill(Child<optionWindow>("OptionWindow", ui.transform)).gameObject;
@@ -215,9 +216,6 @@ public static class Scenes
         return book;
     }
 
-    // The offline duel against the bot: the battle scene with a BotManager that sets up both sides.
-    public static void BuildBotDuel() => BuildBattle(true);
-
     static void BuildBattle(bool bot)
     {
         prefabs = null;
@@ -238,9 +236,15 @@ public static class Scenes
         GameObject ui = Root("UI Root");
         BattleGUIManager gui = ui.AddComponent<BattleGUIManager>();
         gui.cs = coins;
-        gui.winPopup = Fill(Child<winWindow>("winWindow", ui.transform)).gameObject;
+        winWindow win = Fill(Child<winWindow>("winWindow", ui.transform));
+        win.item.gameObject.SetActive(false);   // shown only for a reward's item
+        gui.winPopup = win.gameObject;
         gui.winPopup.SetActive(false);
+        gui.bDecks = new BattleDeck[5];   // the deck choice: five slots in BDGrid inside bDecksGo, hidden until the server's choice
         Fill(gui);
+        gui.BDGrid.transform.parent = gui.bDecksGo.transform;
+        foreach (BattleDeck d in gui.bDecks) d.transform.parent = gui.BDGrid.transform;
+        gui.bDecksGo.SetActive(false);
         foreach (HudComponent hud in new[] { gui.playerHud, gui.enemyHud })
             hud.tweeners = new UITweener[] { hud.gameObject.AddComponent<TweenPosition>() };
         ui.AddComponent<BattleGUILogic>();
@@ -302,6 +306,7 @@ public static class Scenes
         ct.swipeComp = Child<swipeCardMini>("swipeComp", card.transform);
         ct.swipeComp.card = ct;
         ct.swipeComp.parent = card;
+        Child<OnHoverCards>("press", card.transform).card = ct;   // the press part: hands NGUI's press to the card
         Fill(ct);
         return card;
     }

@@ -81,6 +81,8 @@ public class BattleTests : GameTest
     public void DeckChoiceShowsTheDecksAndSendsTheChosenOne()
     {
         EnterBattle(State(0, 0));
+        Assert.False(Gui.bDecksGo.activeSelf);
+        Assert.Equal(5, Gui.BDGrid.transform.childCount);
         GameServer.SendExtension("ChooseDeck", Obj("decks", Arr(Obj("id", 4, "availibleSpells", 7), Obj("id", 2, "availibleSpells", 3))));
         Frames(2);
         Assert.True(Gui.bDecksGo.activeSelf);
@@ -92,7 +94,7 @@ public class BattleTests : GameTest
         Assert.Equal("PvP_3", GameServer.LastExtension("TryChooseDeck").Room.Name);
         GameServer.SendExtension("BattleState", State(1, 1));
         Frames(2);
-        Assert.False(Gui.bDecksGo.activeSelf);
+        Assert.False(slot.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -152,9 +154,10 @@ public class BattleTests : GameTest
     {
         EnterBattle(State(2, 1, Side("Merlin", 1, 80, new[] { 1, 14 })));
         CardTemplate card = Hand[0];
-        card.gameObject.SendMessage("OnPress", true);
+        GameObject press = card.transform.Find("press").gameObject;   // NGUI presses the card's press part
+        press.SendMessage("OnPress", true);
         Assert.True(card.ToolTip.activeSelf);
-        card.gameObject.SendMessage("OnPress", false);
+        press.SendMessage("OnPress", false);
         Assert.False(card.ToolTip.activeSelf);
         Input.SetTouchCount(2);
         card.swipeComp.OnDragStart();
@@ -280,7 +283,7 @@ public class BattleTests : GameTest
         Assert.DoesNotContain("SetInteger:Loser,1", Anim(true));
         winWindow win = Gui.winPopup.GetComponent<winWindow>();
         Assert.Equal(new[] { "ArcaneSchool_big", "7", "20" }, new[] { win.res_icon.spriteName, win.res_value.text, win.xp_value.text });
-        Assert.Equal(new[] { true, false }, new[] { win.xp_go.activeSelf, win.honor_go.activeSelf });
+        Assert.Equal(new[] { true, false, false }, new[] { win.xp_go.activeSelf, win.honor_go.activeSelf, win.item.gameObject.activeSelf });
     }
 
     [Theory]
@@ -289,7 +292,7 @@ public class BattleTests : GameTest
     public void BotDuelCastsItsAttackSpellEveryEightSeconds(AttackSpell attack)
     {
         Application.SetGenuineForTests(true);
-        Scenes.BuildBotDuel();
+        Application.LoadLevel(Scenes.BotDuel);
         Object.FindObjectOfType<BotManager>().attackSpell = attack;
         Frames(1);
         Assert.Equal(MatchState.battle, staticManager.BattleScene.state);

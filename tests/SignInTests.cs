@@ -217,7 +217,7 @@ public class SignInTests : GameTest
     }
 
     [Fact]
-    public void FacebookLoginAndInGameRegistration()
+    public void FacebookFirstLoginRegistersTheNewPlayerOnce()
     {
         RefusedFirstStart("", "");
         int sent = GameServer.Requests.Count;
@@ -227,18 +227,14 @@ public class SignInTests : GameTest
         Assert.Equal(sent, GameServer.Requests.Count);
 
         FB.SignInForTests("4242", "{\"email\":\"x@y.z\"}");
+        int logins = GameServer.Requests.OfType<LoginRequest>().Count();
         RegaHelper.inst.LoginFB();
         Assert.True(InRoom());
-        LoginRequest r = LastLogin();
+        LoginRequest r = Assert.Single(GameServer.Requests.OfType<LoginRequest>().Skip(logins));
         Assert.Equal("fb-x@y.z", r.UserName);
         Assert.Equal(Md5("4242"), r.Password);
         Assert.Equal(2, r.Params.GetInt("loginLvl"));
-
-        RegaHelper.inst.RegaInGameFbBtn();
-        var reg = GameServer.LastExtension("TryInGameReg").Params;
-        Assert.Equal(2, reg.GetInt("loginLvl"));
-        Assert.Equal("fb-x@y.z", reg.GetUtfString("login"));
-        Assert.Equal("4242", reg.GetUtfString("hash"));
+        Assert.True(r.Params.GetBool("isReg"));
     }
 
     [Fact]
@@ -254,6 +250,14 @@ public class SignInTests : GameTest
         rh.ingame_pass.value = "pw";
         rh.RegaInGameNpcBtn();
         Assert.Null(GameServer.LastExtension("TryInGameReg"));
+
+        FB.SignInForTests("4242", "{\"email\":\"x@y.z\"}");   // with Facebook: the guest's session stays
+        int logins = GameServer.Requests.OfType<LoginRequest>().Count();
+        rh.RegaInGameFbBtn();
+        Frames(2);
+        var fb = GameServer.LastExtension("TryInGameReg").Params;
+        Assert.Equal((2, "fb-x@y.z", "4242"), (fb.GetInt("loginLvl"), fb.GetUtfString("login"), fb.GetUtfString("hash")));
+        Assert.Equal(logins, GameServer.Requests.OfType<LoginRequest>().Count());
 
         rh.ingame_email.value = "New@Mail.com";
         rh.RegaInGameNpcBtn();

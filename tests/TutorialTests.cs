@@ -275,6 +275,7 @@ public class TutorialTests : GameTest
         GameServer.SendExtension("BattleState", Obj("player", Side("Merlin"), "enemy", Side("Rat"), "scene", Obj("matchstate", 0, "curturn", 0)));
         GameServer.JoinRoom("QB_1", true);
         Assert.True(Until(() => Application.loadedLevelName == Scenes.Battle));
+        GameServer.SendExtension("ChooseDeck", Obj("decks", Arr(Obj("id", 1, "availibleSpells", 5))));
         Frames(3);
         GameObject[] h = BattleGUIManager.inst.tutorialHelper;
         BattleDeck deck = BattleGUIManager.inst.bDecks[0];

@@ -91,7 +91,7 @@ public class FBApi : MonoBehaviour {
 		userEmail = dict["email"].ToString();
 		Debug.Log("FBResult "+userEmail);
 
-		if( staticManager.gui.state == UIState.login || staticManager.gui.state == UIState.register)
+		if( staticManager.gui.state == UIState.none || staticManager.gui.state == UIState.login || staticManager.gui.state == UIState.register)
 		{
 			RegaHelper.LoginFB( "fb-"+userEmail, FB.UserId );
 		}else{

@@ -24,9 +24,10 @@ public static class FB
     public static bool IsLoggedIn { get; private set; }
     public static string UserId { get; private set; }
 
+    // The SDK answers after its start-up: the callback comes on the next frame.
     public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity, string authResponse = null)
     {
-        if (onInitComplete != null) onInitComplete();
+        if (onInitComplete != null) UnityEngine.Host.OnNextFrame(() => onInitComplete());
     }
 
     public static void Login(string scope, FacebookDelegate callback)

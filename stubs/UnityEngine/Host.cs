@@ -11,6 +11,8 @@ namespace UnityEngine
     public static class Host
     {
         internal static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
+        // A service's answers that come after its start-up (the Facebook stand-in's Init): run at the next frame.
+        static readonly List<Action> nextFrame = new List<Action>();
 
         // Every Debug.Log* message, in order.
         public static List<string> Log { get; } = new List<string>();
@@ -28,7 +30,10 @@ namespace UnityEngine
             Gizmos.ResetState();
             GUI.ResetState();
             Camera.ResetState();
+            nextFrame.Clear();
         }
+
+        internal static void OnNextFrame(Action answer) => nextFrame.Add(answer);
 
         // The scene's index is its registration order.
         public static void RegisterScene(string name, Action build)
@@ -41,6 +46,9 @@ namespace UnityEngine
         public static void Frame(float deltaTime = 0.02f)
         {
             Time.Advance(deltaTime);
+            Action[] answers = nextFrame.ToArray();
+            nextFrame.Clear();
+            foreach (Action answer in answers) answer();
             Application.RunPendingLoads();
             Runtime.RunStarts();
             Runtime.RunAll("FixedUpdate");
