@@ -379,7 +379,7 @@ public static class EventManager
 	{
 		if (staticManager.mage != null && staticManager.mage.league != null)
 			staticManager.mage.league.me = data.ContainsKey("leagueUser") ? new LeagueUser(data.GetSFSObject("leagueUser"))
-				: staticManager.mage.league.me ?? before ?? new LeagueUser();
+				: before ?? new LeagueUser();
 	}
 
 	static Dictionary<int, ResourcePrices> Prices(ISFSArray a)
