@@ -213,6 +213,11 @@ public class BattleTests : GameTest
         Assert.Equal("InnerFire_dot(Clone)", player.buffs[14].name);
         Assert.Empty(enemy.buffs);
         Cast(2, 11, 4);
+        enemy.AnimEvent("Dot");
+        GameObject dot = enemy.dots[11];
+        enemy.AnimEvent("Dot");
+        Frames(1);
+        Assert.True(dot == null && enemy.dots[11] != null);
         Fire(true);
         Cast(2, 15);
         Fire(true);

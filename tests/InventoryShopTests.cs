@@ -40,22 +40,26 @@ public class InventoryShopTests : GameTest
     [Fact]
     public void BagShowsItemsInCellsAndTooltips()
     {
-        Login(10, 5, Inv(11, 2, 0), Inv(12, 3, 4, 1), Inv(13, 3, -1, 0, staticManager.GetUnixTime() + 600));
+        Login(10, 5, Inv(11, 2, 0), Inv(12, 3, 4, 1), Inv(13, 3, -1, 0, staticManager.GetUnixTime() + 600), Inv(15, 2, 9));
         Click("playerSpawner");
         Frames(2);
         Assert.True(Mm.InventoryGo.activeInHierarchy);
         ItemComponent[] cells = Cells();
-        Assert.Equal(12, cells.Length);
+        Assert.Equal(15, cells.Length);
         Assert.Equal(new[] { -103f, 25f, 153f, -103f }, cells.Take(4).Select(c => c.transform.localPosition.x));
-        Assert.Equal(new[] { -74f, -74f, -74f, -202f, -202f, -202f, -330f, -330f, -330f, -458f, -458f, -458f }, cells.Select(c => c.transform.localPosition.y));
-        Assert.All(cells.Skip(9), c => Assert.Equal("item_slot_locked", c.bgIcon.spriteName));
+        Assert.Equal(new[] { -74f, -202f, -330f, -458f, -586f }, cells.Where((c, i) => i % 3 == 0).Select(c => c.transform.localPosition.y));
+        Assert.All(cells.Skip(10), c => Assert.Equal("item_slot_locked", c.bgIcon.spriteName));
         btnNewSlotsInv btn = Mm.InventoryComp.GetComponentInChildren<btnNewSlotsInv>();
-        Assert.Equal(new Vector3(0, -458, 0), btn.transform.localPosition);
+        Assert.Equal(new Vector3(0, -586, 0), btn.transform.localPosition);
         Assert.Equal("Unlock 3 slots for 130", btn.text.text);
         Assert.Equal(("Fireball_mini", "spell_icon_frame"), (cells[0].icon.spriteName, cells[0].bgIcon.spriteName));
         Assert.Equal(("fire_res", "item_slot", true), (cells[4].icon.spriteName, cells[4].bgIcon.spriteName, cells[4].statusIcon.activeSelf));
         Assert.False(cells[1].icon.enabled);
-        Assert.Equal(2, staticManager.mage.slotCur);
+        Assert.Equal(("Fireball_mini", "spell_icon_frame"), (cells[9].icon.spriteName, cells[9].bgIcon.spriteName));
+        Assert.Equal(3, staticManager.mage.slotCur);
+        Mm.InventoryComp.ClearItem(0);
+        Assert.False(cells[0].icon.enabled);
+        Assert.Equal("Fireball recipe", cells[9].item.name);
 
         cells[4].SendMessage("OnPress", true);
         Assert.Equal("[000000]Fire crystal\n\nResource", UITooltip.text);
@@ -68,7 +72,7 @@ public class InventoryShopTests : GameTest
         GameServer.SendExtension("UpdatePlayer", Obj("inventory", Arr(Inv(14, 2, 8))));
         Frames(2);
         cells = Cells();
-        Assert.Equal(12, cells.Length);
+        Assert.Equal(15, cells.Length);
         Assert.Equal("Fireball_mini", cells[8].icon.spriteName);
         Assert.False(cells[0].icon.enabled);
         Assert.Equal(1, staticManager.mage.slotCur);
@@ -90,11 +94,11 @@ public class InventoryShopTests : GameTest
     }
 
     // The shop's list as the server sends it, out of id order: three resources, a recipe, a store
-    // item and an ads item.
+    // item, an ads item and an item missing from the item list.
     static SFSObject ShopList() => Obj("items", Arr(Obj("id", 6, "itemId", 5, "count", 3, "price", "h:0"),
         Obj("id", 4, "itemId", 3, "count", 50, "price", "fr:10"), Obj("id", 1, "itemId", 3, "count", 20, "price", "fi:100"),
         Obj("id", 2, "itemId", 2, "count", 1, "price", "h:15"), Obj("id", 5, "itemId", 4, "count", 100, "price", "h:0"),
-        Obj("id", 3, "itemId", 3, "count", 10, "price", "ar:5")));
+        Obj("id", 3, "itemId", 3, "count", 10, "price", "ar:5"), Obj("id", 7, "itemId", 99, "count", 1, "price", "h:1")));
 
     static ShopManager Shop => ShopManager.inst;
     static ShopItemTemp[] Shown() => Shop.content.GetComponentsInChildren<ShopItemTemp>();
@@ -228,8 +232,9 @@ public class InventoryShopTests : GameTest
         gm.AddHard();
         Assert.Single(GameServer.Extensions("GM_addHard"));
         gm.item_id.value = "12";
+        gm.item_value.value = "3";
         gm.AddItem();
-        Assert.Equal((12, 1), (Sent("GM_addItem", "id")[0], Sent("GM_addItem", "count")[0]));
+        Assert.Equal((12, 3), (Sent("GM_addItem", "id")[0], Sent("GM_addItem", "count")[0]));
         gm.Exit();
         Assert.Equal(new Vector3(-500, -1000, 0), Mm.GMTool.transform.position);
     }

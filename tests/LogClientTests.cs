@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using LogServer;
@@ -52,6 +53,26 @@ public class LogClientTests
 		Assert.Equal("{\"pl\":\"wall\",\"rv\":\"5\"}", S(Next("Ads", "OfferWall"), "v"));
 		LogManager.SendUserRequest("bug", "it broke");
 		Assert.Equal("it broke", S(Next("UserRequest", "bug"), "v"));
+	}
+
+	// The client's host and its socket, made on the next send, set for one test.
+	static void SetHost(string host)
+	{
+		foreach (var (name, value) in new (string, object)[] { ("serverHostUri", host), ("SocketServer_sock", null), ("SocketServer_addr", null) })
+			typeof(Udpclient).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
+	}
+
+	[Fact]
+	public void SendsToAHostThatResolvesToIPv6()
+	{
+		LogManager.Init("proj", "android");
+		SetHost("logsrv6.example");   // .ci/run maps this name to ::1
+		try
+		{
+			LogManager.SendUserRequest("bug", "over v6");
+			Assert.Equal("over v6", S(Next("UserRequest", "bug"), "v"));
+		}
+		finally { SetHost("logsrv.example"); }
 	}
 
 	[Fact]

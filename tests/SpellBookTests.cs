@@ -194,6 +194,12 @@ public class SpellBookTests : GameTest
         Frames(1);
         Assert.True(clone == null && card != null);
         Assert.Single(GameServer.Extensions("TryCraftSpell"));
+        card.OnDragStart();
+        clone = UICamera.currentTouch.dragged;
+        UICamera.hoveredObject = null;
+        clone.GetComponent<DragDropCard>().OnDragEnd();
+        Frames(1);
+        Assert.True(clone == null);
 
         Book.slots[1].OnClick();
         p = GameServer.LastExtension("TryCraftSpell").Params;

@@ -60,6 +60,7 @@ public class BagComponent : MonoBehaviour
                     {
                         item.storage = this;
                         item.slot = counter;
+                        if (counter >= maxItemCount) item.status = ItemStatus.Equip;
                     }
 
                     counter++;
@@ -116,11 +117,11 @@ public class BagComponent : MonoBehaviour
         }
         // slotCur is reset here and recounted in SetItems.
         staticManager.mage.slotCur = 0;
-        mItems = new ItemComponent[slotCount];
+        mItems = new ItemComponent[(slotCount + 2) / 3 * 3];
         maxItemCount = slotCount;
-        // The rows are slotCount divided by 3, rounded down. For example, 10 slots give 3 rows and
-        // 9 cells.
-        maxRows = slotCount / 3;
+        // The rows are slotCount divided by 3, rounded up. For example, 10 slots give 4 rows and
+        // 12 cells, the last two locked.
+        maxRows = (slotCount + 2) / 3;
         Init();
 
         SetItems();

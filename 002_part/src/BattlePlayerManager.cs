@@ -325,9 +325,11 @@ public class BattlePlayerManager : MonoBehaviour
                 || _spell.effect_type == effectType.spread_dot
                 || _spell.effect_type == effectType.dot    )
             {
-                // Uses Add with no duplicate check, so if the id is already present the call
-                // throws.
-                dots.Add(_spell.id, CreateDot(_spell));
+                // A dot already listed under this id is switched off and replaced.
+                GameObject old;
+                if (dots.TryGetValue(_spell.id, out old) && old != null)
+                    old.GetComponent<dotDeactivator>().Deacticvate();
+                dots[_spell.id] = CreateDot(_spell);
             }
         }
         if (cmd == "Hit")

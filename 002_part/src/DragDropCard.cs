@@ -70,8 +70,8 @@ public class DragDropCard : UIDragDropItem
 
     protected override void OnDragDropRelease(GameObject surface)
     {
-        UnityEngine.Debug.Log(surface.name);
-        DeckSlot deckslot = surface.GetComponent<DeckSlot>();
+        UnityEngine.Debug.Log(surface != null ? surface.name : "none");
+        DeckSlot deckslot = surface != null ? surface.GetComponent<DeckSlot>() : null;
         if (deckslot != null)
         {
             // The dropped card's spell id comes from sh, so the clone template must carry a

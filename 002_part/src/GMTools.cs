@@ -16,8 +16,7 @@ public class GMTools : MonoBehaviour {
 	}
 
 	public void AddItem (){
-		// int.Parse throws on empty or non-numeric input; the amount is always 1 and item_value is
-		// not read.
-		EventManager.GM_addItem(int.Parse(item_id.value), 1);
+		// int.Parse throws on empty or non-numeric input.
+		EventManager.GM_addItem(int.Parse(item_id.value), int.Parse(item_value.value));
 	}
 }

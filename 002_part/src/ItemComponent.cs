@@ -103,8 +103,7 @@ public class ItemComponent : MonoBehaviour {
 	public void Clear()
 	{
 		status = ItemStatus.Normal;
-		item.name = string.Empty;
-		item.icon = string.Empty;
+		item = null;
 		OnEnable();
 	}
 

@@ -75,6 +75,7 @@ public class ShopManager : MonoBehaviour {
                 go.transform.localScale = new Vector3 (1, 1, 1);
                 ItemTemplate item = go.GetComponent<ShopItemTemp> ().Init (i);
                 go.SetActive (false);
+                if (item == null) { Destroy (go); continue; }
 
                 if (item.InvType == InventoryType.Recipe) {
                     go.transform.localPosition = new Vector3 (iRec % 2 == 0 ? -220 : 220, -32, 0);

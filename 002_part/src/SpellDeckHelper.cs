@@ -123,6 +123,7 @@ public class SpellDeckHelper : MonoBehaviour {
 		// the name after it.
 		mainSprite.alpha = 0.5f;
 		deckName.text = string.Empty;
+		lockIconGo.SetActive(_state == deckinfo_state.LOCK);
 		
 		if (_state == deckinfo_state.BUY) {
 			

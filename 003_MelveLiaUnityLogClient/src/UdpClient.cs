@@ -15,10 +15,9 @@ namespace MelveLia.UnityLogClient
 
         private static void startUdp()
         {
-            SocketServer_sock = new UdpClient();
             // Uses the first resolved address only; the DNS lookup blocks the first Send.
             var adress = Dns.GetHostEntry(serverHostUri).AddressList[0];
-            // Because of how Util.Random works, the last port in the list is never picked.
+            SocketServer_sock = new UdpClient(adress.AddressFamily);
             curPort = ports[Util.Random(0, ports.Length)];
             SocketServer_addr = new IPEndPoint(adress, curPort);
             // A send may block for at most 100 ms before it throws.

@@ -1,5 +1,5 @@
 // Replacement for the log server that the log client of 003 reports to: listens on UDP
-// 127.0.0.1 ports 4040..4045 and keeps (and prints) each UTF-8 JSON message it receives.
+// 127.0.0.1 and ::1 ports 4040..4045 and keeps (and prints) each UTF-8 JSON message it receives.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -46,8 +46,9 @@ namespace LogServer
             {
                 if (sockets.Count > 0) return;
                 for (int port = FirstPort; port <= LastPort; port++)
+                foreach (IPAddress loopback in new[] { IPAddress.Loopback, IPAddress.IPv6Loopback })
                 {
-                    var sock = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
+                    var sock = new UdpClient(new IPEndPoint(loopback, port));
                     sockets.Add(sock);
                     int p = port;
                     Task.Run(() => Receive(sock, p));
