@@ -107,17 +107,19 @@ public class ForceTests
 		Near(new Vector3(0, -1 + 0.981f, 0), f.Cloths[0].externalAcceleration);
 		Near(new Vector3(-1, 0, 0), f.ParticleSystems[0].localVelocity);
 
-		// A cloth out of range is cleared alone; an emitter under a parent is pulled by its world position.
+		// A cloth out of range is cleared alone; an emitter under a parent is pulled by its world position,
+		// along its own turned axes.
 		f.Cloths = new[] { f.Cloths[0], At<Cloth>(new Vector3(9, 0, 0)) };
 		f.Cloths[1].externalAcceleration = Vector3.one;
 		var parent = new GameObject("parent");
 		parent.transform.position = new Vector3(0, 0, 2);
 		f.ParticleSystems[0].transform.parent = parent.transform;
 		f.ParticleSystems[0].transform.localPosition = Vector3.zero;
+		f.ParticleSystems[0].transform.localRotation = Quaternion.Euler(0, 90, 0);
 		Host.Frame();
 		Near(new Vector3(0, -1 + 0.981f, 0), f.Cloths[0].externalAcceleration);
 		Near(Vector3.zero, f.Cloths[1].externalAcceleration);
-		Near(new Vector3(0, 0, -1), f.ParticleSystems[0].localVelocity);
+		Near(new Vector3(1, 0, 0), f.ParticleSystems[0].localVelocity);
 
 		f.OnDrawGizmosSelected();
 		Assert.Equal("DrawWireSphere", Gizmos.Calls[0].Kind);

@@ -85,7 +85,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 				if (single <= ForceRange) {
 					UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
 					UnityEngine.Vector3 vector = offset.normalized;
-					ParticleSystems[i].localVelocity = vector*ForceSpeed;
+					ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(vector)*ForceSpeed;
 				}
 				else if (single > ForceRange) {
 					ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
@@ -147,7 +147,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 					if (single <= ForceRange) {
 						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
 						UnityEngine.Vector3 vector = offset.normalized;
-						ParticleSystems[i].localVelocity = vector*ForceSpeed;
+						ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(vector)*ForceSpeed;
 					}
 					else if (single > ForceRange) {
 						ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
@@ -206,7 +206,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 					if (single <= ForceRange) {
 						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
 						UnityEngine.Vector3 vector = offset.normalized;
-						ParticleSystems[i].localVelocity = vector*ForceSpeed;
+						ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(vector)*ForceSpeed;
 					}
 					else if (single > ForceRange) {
 						ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
@@ -279,7 +279,7 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 					if (single <= ForceRange) {
 						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
 						UnityEngine.Vector3 vector = offset.normalized;
-						ParticleSystems[i].localVelocity = vector*ForceSpeed;
+						ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(vector)*ForceSpeed;
 					}
 					else if (single > ForceRange) {
 						ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);

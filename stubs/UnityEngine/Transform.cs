@@ -104,6 +104,7 @@ namespace UnityEngine
         }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         // Euler angles in degrees, applied in local space unless Space.World is given.
         public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
