@@ -117,11 +117,11 @@ public class BagComponent : MonoBehaviour
         }
         // slotCur is reset here and recounted in SetItems.
         staticManager.mage.slotCur = 0;
-        mItems = new ItemComponent[(slotCount + 2) / 3 * 3];
         maxItemCount = slotCount;
         // The rows are slotCount divided by 3, rounded up. For example, 10 slots give 4 rows and
         // 12 cells, the last two locked.
         maxRows = (slotCount + 2) / 3;
+        mItems = new ItemComponent[maxRows * maxColumns];
         Init();
 
         SetItems();
