@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 /// <summary>
 /// Pulls tagged rigidbodies, listed cloths and listed emitters toward this object when they lie
@@ -35,43 +33,42 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
-		bool active = true;
-		if (Active == active)
+		if (Active)
 			ActiveForce();
-		else if (OnMouseEvent == active)
+		else if (OnMouseEvent)
 			FunctionOnMouse();
 	}
 
 	public virtual void ActiveForce()
 	{
-		UnityEngine.Transform[] array =
+		UnityEngine.Transform[] targets =
 			UnityEngine.GameObject.FindGameObjectsWithTag(ObjectsTagName)
 				.Select(go => go.transform)
 				.ToArray();
-		for (int i = 0; i < Extensions.get_length(array); i++) {
-			UnityEngine.Transform transform = array[i];
-			float single = UnityEngine.Vector3.Distance(transform.position, gameObject.transform.position);
-			if (single <= ForceRange) {
-				UnityEngine.Vector3 offset = gameObject.transform.position - array[i].position;
+		for (int i = 0; i < targets.Length; i++) {
+			UnityEngine.Transform target = targets[i];
+			float distance = UnityEngine.Vector3.Distance(target.position, gameObject.transform.position);
+			if (distance <= ForceRange) {
+				UnityEngine.Vector3 offset = gameObject.transform.position - target.position;
 				// Normalizing drops the distance, so the force is ForceSpeed in size. With this
 				// object at (0, 0, 0), a target at (3, 4, 0) and range 5, the distance of 5 passes
 				// the inclusive check and the force is (-0.6, -0.8, 0) times ForceSpeed. A target
 				// exactly at the centre gets a zero vector.
-				UnityEngine.Vector3 vector = offset.normalized;
-				UnityEngine.Rigidbody component = transform.GetComponent<UnityEngine.Rigidbody>();
-				component.AddForce(vector*ForceSpeed);
+				UnityEngine.Vector3 direction = offset.normalized;
+				UnityEngine.Rigidbody body = target.GetComponent<UnityEngine.Rigidbody>();
+				body.AddForce(direction*ForceSpeed);
 			}
 		}
-		if (!RuntimeServices.EqualityOperator(Cloths, null)) {
-			for (int i = 0; i < Extensions.get_length(Cloths); i++) {
+		if (Cloths != null) {
+			for (int i = 0; i < Cloths.Length; i++) {
 				UnityEngine.Cloth cloth = Cloths[i];
-				float single = UnityEngine.Vector3.Distance(cloth.gameObject.transform.position, gameObject.transform.position);
-				if (single <= ForceRange) {
+				float distance = UnityEngine.Vector3.Distance(cloth.gameObject.transform.position, gameObject.transform.position);
+				if (distance <= ForceRange) {
 					UnityEngine.Vector3 offset = gameObject.transform.position - cloth.gameObject.transform.position;
-					UnityEngine.Vector3 vector = offset.normalized;
+					UnityEngine.Vector3 direction = offset.normalized;
 					// The cloth gets the same tenth-of-gravity lift as in DirectionalForce on top
 					// of the pull.
-					cloth.externalAcceleration = vector*ForceSpeed- 
+					cloth.externalAcceleration = direction*ForceSpeed- 
 						UnityEngine.Physics.gravity/10f;
 				}
 				else {
@@ -79,15 +76,15 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 				}
 			}
 		}
-		if (!RuntimeServices.EqualityOperator(ParticleSystems, null)) {
-			for (int i = 0; i < Extensions.get_length(ParticleSystems); i++) {
-				float single = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
-				if (single <= ForceRange) {
+		if (ParticleSystems != null) {
+			for (int i = 0; i < ParticleSystems.Length; i++) {
+				float distance = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
+				if (distance <= ForceRange) {
 					UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
-					UnityEngine.Vector3 vector = offset.normalized;
-					ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(vector)*ForceSpeed;
+					UnityEngine.Vector3 direction = offset.normalized;
+					ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(direction)*ForceSpeed;
 				}
-				else if (single > ForceRange) {
+				else if (distance > ForceRange) {
 					ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
 				}
 			}
@@ -100,62 +97,62 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void FunctionOnMouse()
 	{
-		UnityEngine.Transform[] array;
+		UnityEngine.Transform[] targets;
 		int i;
-		float single;
+		float distance;
 		if (UnityEngine.Input.GetMouseButton(1)) {
-			array =
+			targets =
 				UnityEngine.GameObject.FindGameObjectsWithTag(ObjectsTagName)
 					.Select(go => go.transform)
 					.ToArray();
-			for (i = 0; i < Extensions.get_length(array); i++) {
-				UnityEngine.Transform target = array[i];
+			for (i = 0; i < targets.Length; i++) {
+				UnityEngine.Transform target = targets[i];
 
-				single = UnityEngine.Vector3.Distance(target.position, gameObject.transform.position);
-				if (single <= ForceRange) {
-					UnityEngine.Vector3 offset = gameObject.transform.position - array[i].position;
-					UnityEngine.Vector3 vector = offset.normalized;
-					UnityEngine.Rigidbody component = target.GetComponent<UnityEngine.Rigidbody>();
-					component.AddForce(vector*ForceSpeed);
+				distance = UnityEngine.Vector3.Distance(target.position, gameObject.transform.position);
+				if (distance <= ForceRange) {
+					UnityEngine.Vector3 offset = gameObject.transform.position - target.position;
+					UnityEngine.Vector3 direction = offset.normalized;
+					UnityEngine.Rigidbody body = target.GetComponent<UnityEngine.Rigidbody>();
+					body.AddForce(direction*ForceSpeed);
 				}
 			}
 		}
 		if (UnityEngine.Input.GetMouseButton(1)) {
-			if (!RuntimeServices.EqualityOperator(Cloths, null)) {
-				for (i = 0; i < Extensions.get_length(Cloths); i++) {
+			if (Cloths != null) {
+				for (i = 0; i < Cloths.Length; i++) {
 					UnityEngine.Cloth cloth = Cloths[i];
-					single = UnityEngine.Vector3.Distance(cloth.gameObject.transform.position, gameObject.transform.position);
-					if (single <= ForceRange) {
+					distance = UnityEngine.Vector3.Distance(cloth.gameObject.transform.position, gameObject.transform.position);
+					if (distance <= ForceRange) {
 						UnityEngine.Vector3 offset = gameObject.transform.position - cloth.gameObject.transform.position;
-						UnityEngine.Vector3 vector = offset.normalized;
-						cloth.externalAcceleration = vector*ForceSpeed- 
+						UnityEngine.Vector3 direction = offset.normalized;
+						cloth.externalAcceleration = direction*ForceSpeed- 
 							UnityEngine.Physics.gravity/10f;
 					}
 				}
 			}
 		}
 		else {
-			for (i = 0; i < Extensions.get_length(Cloths); i++) {
+			for (i = 0; i < Cloths.Length; i++) {
 				UnityEngine.Cloth cloth = Cloths[i];
 				cloth.externalAcceleration = new UnityEngine.Vector3(0f, 0f, 0f);
 			}
 		}
-		if (!RuntimeServices.EqualityOperator(ParticleSystems, null)) {
+		if (ParticleSystems != null) {
 			if (UnityEngine.Input.GetMouseButton(1)) {
-				for (i = 0; i < Extensions.get_length(ParticleSystems); i++) {
-					single = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
-					if (single <= ForceRange) {
+				for (i = 0; i < ParticleSystems.Length; i++) {
+					distance = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
+					if (distance <= ForceRange) {
 						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
-						UnityEngine.Vector3 vector = offset.normalized;
-						ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(vector)*ForceSpeed;
+						UnityEngine.Vector3 direction = offset.normalized;
+						ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(direction)*ForceSpeed;
 					}
-					else if (single > ForceRange) {
+					else if (distance > ForceRange) {
 						ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
 					}
 				}
 			}
 			else {
-				for (i = 0; i < Extensions.get_length(ParticleSystems); i++) {
+				for (i = 0; i < ParticleSystems.Length; i++) {
 					ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
 				}
 			}
@@ -163,52 +160,51 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 	}
 
 	/// <summary>
-	/// This fires once when contact begins, so rigidbodies get a single step's force while cloth
+	/// This fires once when contact begins, so rigidbodies get a distance step's force while cloth
 	/// and emitter values persist until OnCollisionExit. The collision argument is not read, so
 	/// everything tagged within range is pulled, not only the object that struck.
 	/// </summary>
 	public virtual void OnCollisionEnter(UnityEngine.Collision collision)
 	{
-		bool collision2 = true;
-		if (OnCollision == collision2) {
-			UnityEngine.Transform[] array =
+		if (OnCollision) {
+			UnityEngine.Transform[] targets =
 				UnityEngine.GameObject.FindGameObjectsWithTag(ObjectsTagName)
 					.Select(go => go.transform)
 					.ToArray();
-			for (int i = 0; i < Extensions.get_length(array); i++) {
-				UnityEngine.Transform transform = array[i];
-				float single = UnityEngine.Vector3.Distance(transform.position, gameObject.transform.position);
-				if (single <= ForceRange) {
-					UnityEngine.Vector3 offset = gameObject.transform.position - array[i].position;
-					UnityEngine.Vector3 vector = offset.normalized;
-					UnityEngine.Rigidbody component = transform.GetComponent<UnityEngine.Rigidbody>();
-					component.AddForce(vector*ForceSpeed);
+			for (int i = 0; i < targets.Length; i++) {
+				UnityEngine.Transform target = targets[i];
+				float distance = UnityEngine.Vector3.Distance(target.position, gameObject.transform.position);
+				if (distance <= ForceRange) {
+					UnityEngine.Vector3 offset = gameObject.transform.position - target.position;
+					UnityEngine.Vector3 direction = offset.normalized;
+					UnityEngine.Rigidbody body = target.GetComponent<UnityEngine.Rigidbody>();
+					body.AddForce(direction*ForceSpeed);
 				}
 			}
-			if (!RuntimeServices.EqualityOperator(Cloths, null)) {
-				for (int i = 0; i < Extensions.get_length(Cloths); i++) {
+			if (Cloths != null) {
+				for (int i = 0; i < Cloths.Length; i++) {
 					UnityEngine.Cloth cloth = Cloths[i];
-					float single = UnityEngine.Vector3.Distance(cloth.gameObject.transform.position, gameObject.transform.position);
-					if (single <= ForceRange) {
+					float distance = UnityEngine.Vector3.Distance(cloth.gameObject.transform.position, gameObject.transform.position);
+					if (distance <= ForceRange) {
 						UnityEngine.Vector3 offset = gameObject.transform.position - cloth.gameObject.transform.position;
-						UnityEngine.Vector3 vector = offset.normalized;
-						cloth.externalAcceleration = vector*ForceSpeed-
+						UnityEngine.Vector3 direction = offset.normalized;
+						cloth.externalAcceleration = direction*ForceSpeed-
 							UnityEngine.Physics.gravity/10f;
 					}
-					else if (single > ForceRange) {
+					else if (distance > ForceRange) {
 						cloth.externalAcceleration = new UnityEngine.Vector3(0f, 0f, 0f);
 					}
 				}
 			}
-			if (!RuntimeServices.EqualityOperator(ParticleSystems, null)) {
-				for (int i = 0; i < Extensions.get_length(ParticleSystems); i++) {
-					float single = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
-					if (single <= ForceRange) {
+			if (ParticleSystems != null) {
+				for (int i = 0; i < ParticleSystems.Length; i++) {
+					float distance = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
+					if (distance <= ForceRange) {
 						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
-						UnityEngine.Vector3 vector = offset.normalized;
-						ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(vector)*ForceSpeed;
+						UnityEngine.Vector3 direction = offset.normalized;
+						ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(direction)*ForceSpeed;
 					}
-					else if (single > ForceRange) {
+					else if (distance > ForceRange) {
 						ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
 					}
 				}
@@ -222,12 +218,11 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void OnCollisionExit(UnityEngine.Collision collision)
 	{
-		bool collision2 = true;
-		if (OnCollision == collision2) {
-			for (int i = 0; i < Extensions.get_length(ParticleSystems); i++) {
+		if (OnCollision) {
+			for (int i = 0; i < ParticleSystems.Length; i++) {
 				ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
 			}
-			for (int i = 0; i < Extensions.get_length(Cloths); i++) {
+			for (int i = 0; i < Cloths.Length; i++) {
 				UnityEngine.Cloth cloth = Cloths[i];
 				cloth.externalAcceleration = new UnityEngine.Vector3(0f, 0f, 0f);
 			}
@@ -241,31 +236,30 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void OnTriggerStay(UnityEngine.Collider other)
 	{
-		bool collision = true;
-		if (OnTrigger == collision) {
-			UnityEngine.Transform[] array =
+		if (OnTrigger) {
+			UnityEngine.Transform[] targets =
 				UnityEngine.GameObject.FindGameObjectsWithTag(ObjectsTagName)
 					.Select(go => go.transform)
 					.ToArray();
-			for (int i = 0; i < Extensions.get_length(array); i++) {
-				UnityEngine.Transform transform = array[i];
+			for (int i = 0; i < targets.Length; i++) {
+				UnityEngine.Transform target = targets[i];
 				float
-					single = UnityEngine.Vector3.Distance(transform.position, gameObject.transform.position);
-				if (single <= ForceRange) {
-					UnityEngine.Vector3 offset = gameObject.transform.position - array[i].position;
-					UnityEngine.Vector3 vector = offset.normalized;
-					UnityEngine.Rigidbody component = transform.GetComponent<UnityEngine.Rigidbody>();
-					component.AddForce(vector*ForceSpeed);
+					distance = UnityEngine.Vector3.Distance(target.position, gameObject.transform.position);
+				if (distance <= ForceRange) {
+					UnityEngine.Vector3 offset = gameObject.transform.position - target.position;
+					UnityEngine.Vector3 direction = offset.normalized;
+					UnityEngine.Rigidbody body = target.GetComponent<UnityEngine.Rigidbody>();
+					body.AddForce(direction*ForceSpeed);
 				}
 			}
-			if (!RuntimeServices.EqualityOperator(Cloths, null)) {
-				for (int i = 0; i < Extensions.get_length(Cloths); i++) {
+			if (Cloths != null) {
+				for (int i = 0; i < Cloths.Length; i++) {
 					UnityEngine.Cloth cloth = Cloths[i];
-					float single = UnityEngine.Vector3.Distance(cloth.gameObject.transform.position, gameObject.transform.position);
-					if (single <= ForceRange) {
+					float distance = UnityEngine.Vector3.Distance(cloth.gameObject.transform.position, gameObject.transform.position);
+					if (distance <= ForceRange) {
 						UnityEngine.Vector3 offset = gameObject.transform.position - cloth.gameObject.transform.position;
-						UnityEngine.Vector3 vector = offset.normalized;
-						cloth.externalAcceleration = vector*ForceSpeed-
+						UnityEngine.Vector3 direction = offset.normalized;
+						cloth.externalAcceleration = direction*ForceSpeed-
 							UnityEngine.Physics.gravity/10f;
 					}
 					else {
@@ -273,15 +267,15 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 					}
 				}
 			}
-			if (!RuntimeServices.EqualityOperator(ParticleSystems, null)) {
-				for (int i = 0; i < Extensions.get_length(ParticleSystems); i++) {
-					float single = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
-					if (single <= ForceRange) {
+			if (ParticleSystems != null) {
+				for (int i = 0; i < ParticleSystems.Length; i++) {
+					float distance = UnityEngine.Vector3.Distance(ParticleSystems[i].transform.position, gameObject.transform.position);
+					if (distance <= ForceRange) {
 						UnityEngine.Vector3 offset = gameObject.transform.position - ParticleSystems[i].transform.position;
-						UnityEngine.Vector3 vector = offset.normalized;
-						ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(vector)*ForceSpeed;
+						UnityEngine.Vector3 direction = offset.normalized;
+						ParticleSystems[i].localVelocity = ParticleSystems[i].transform.InverseTransformDirection(direction)*ForceSpeed;
 					}
-					else if (single > ForceRange) {
+					else if (distance > ForceRange) {
 						ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
 					}
 				}
@@ -295,12 +289,11 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void OnTriggerExit(UnityEngine.Collider other)
 	{
-		bool collision = true;
-		if (OnTrigger == collision) {
-			for (int i = 0; i < Extensions.get_length(ParticleSystems); i++) {
+		if (OnTrigger) {
+			for (int i = 0; i < ParticleSystems.Length; i++) {
 				ParticleSystems[i].localVelocity = new UnityEngine.Vector3(0f, 0f, 0f);
 			}
-			for (int i = 0; i < Extensions.get_length(Cloths); i++) {
+			for (int i = 0; i < Cloths.Length; i++) {
 				UnityEngine.Cloth cloth = Cloths[i];
 				cloth.externalAcceleration = new UnityEngine.Vector3(0f, 0f, 0f);
 			}
@@ -309,10 +302,9 @@ public class SphericalForce : UnityEngine.MonoBehaviour
 
 	public virtual void OnDrawGizmosSelected()
 	{
-		float forceRange = ForceRange;
 		UnityEngine.Gizmos.color = UnityEngine.Color.red;
 		// The sphere marks the pull boundary. Objects exactly on it still count, since every range
 		// test uses <=.
-		UnityEngine.Gizmos.DrawWireSphere(gameObject.transform.position, forceRange);
+		UnityEngine.Gizmos.DrawWireSphere(gameObject.transform.position, ForceRange);
 	}
 }
