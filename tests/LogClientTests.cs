@@ -58,7 +58,7 @@ public class LogClientTests
 	// The client's host and its socket, made on the next send, set for one test.
 	static void SetHost(string host)
 	{
-		foreach (var (name, value) in new (string, object)[] { ("serverHostUri", host), ("SocketServer_sock", null), ("SocketServer_addr", null) })
+		foreach (var (name, value) in new (string, object)[] { ("serverHostUri", host), ("socket", null), ("serverAddress", null) })
 			typeof(Udpclient).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
 	}
 

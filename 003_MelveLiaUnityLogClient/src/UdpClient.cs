@@ -10,33 +10,33 @@ namespace MelveLia.UnityLogClient
         static string serverHostUri = "logsrv.example";
         static int[] ports = {4040, 4041, 4042, 4043, 4044, 4045};
         static int curPort = 0;
-        private static UdpClient SocketServer_sock;
-        private static IPEndPoint SocketServer_addr;
+        private static UdpClient socket;
+        private static IPEndPoint serverAddress;
 
         private static void startUdp()
         {
             // Uses the first resolved address only; the DNS lookup blocks the first Send.
-            var adress = Dns.GetHostEntry(serverHostUri).AddressList[0];
-            SocketServer_sock = new UdpClient(adress.AddressFamily);
+            var address = Dns.GetHostEntry(serverHostUri).AddressList[0];
+            socket = new UdpClient(address.AddressFamily);
             curPort = ports[Util.Random(0, ports.Length)];
-            SocketServer_addr = new IPEndPoint(adress, curPort);
+            serverAddress = new IPEndPoint(address, curPort);
             // A send may block for at most 100 ms before it throws.
-            SocketServer_sock.Client.SendTimeout = 100;
+            socket.Client.SendTimeout = 100;
         }
 
         public static void Send(string msg)
         {
             var sendbuf = Encoding.UTF8.GetBytes(msg);
-            if (SocketServer_sock != null && SocketServer_addr != null)
+            if (socket != null && serverAddress != null)
             {
-                SocketServer_sock.Send(sendbuf, sendbuf.Length, SocketServer_addr);
+                socket.Send(sendbuf, sendbuf.Length, serverAddress);
             }
             else
             {
                 // The socket is created lazily on the first send and then reused for the rest of
                 // the process.
                 startUdp();
-                SocketServer_sock.Send(sendbuf, sendbuf.Length, SocketServer_addr);
+                socket.Send(sendbuf, sendbuf.Length, serverAddress);
         	}
         }
     }

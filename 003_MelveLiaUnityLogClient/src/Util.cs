@@ -37,9 +37,8 @@ namespace MelveLia.UnityLogClient
         
         public static int Random(int min, int max)
         {
-            Random ran=new Random();
             // Next excludes its upper bound, so Random(0, 6) yields 0..5.
-            return (ran.Next(min, max));
+            return new Random().Next(min, max);
         }
         
         
