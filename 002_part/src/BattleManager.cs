@@ -39,7 +39,7 @@ public class BattleManager : MonoBehaviour
     /// </summary>
     public void SpawnBodys()
     {
-        GameObject _player = (GameObject)GameObject.Instantiate(ResourceManager.Load(staticManager.BattlePlayer.gender == 1 ? "male1" : "female1"));
+        GameObject _player = (GameObject)GameObject.Instantiate(ResourceManager.Load(staticManager.BattlePlayer.gender == (int)Gender.male ? "male1" : "female1"));
         // Parent first and then reset the local transform, so the avatar sits exactly at the
         // anchor whatever the prefab's own offset was.
         _player.transform.parent = inst.playerGo.transform;
@@ -48,7 +48,7 @@ public class BattleManager : MonoBehaviour
         _player.transform.localRotation = Quaternion.identity;
         inst.player = _player.GetComponent<MageAvatar>();
 
-        GameObject _enemy = (GameObject)GameObject.Instantiate(ResourceManager.Load(staticManager.BattleEnemy.gender == 1 ? "male1" : "female1"));
+        GameObject _enemy = (GameObject)GameObject.Instantiate(ResourceManager.Load(staticManager.BattleEnemy.gender == (int)Gender.male ? "male1" : "female1"));
         _enemy.transform.parent = inst.enemyGo.transform;
         _enemy.transform.localPosition = Vector3.zero;
         _enemy.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -162,7 +162,7 @@ public class BattleManager : MonoBehaviour
             foreach (KeyValuePair<int, GameObject> entry in inst.playerBPM.dots)
             {
                 if (entry.Value != null
-                    && staticManager.BattlePlayer.dotList.FirstOrDefault(obj => obj == entry.Key) == 0
+                    && staticManager.BattlePlayer.dotList.FirstOrDefault(id => id == entry.Key) == 0
                     && entry.Value != null
                     )
                 {
@@ -174,7 +174,7 @@ public class BattleManager : MonoBehaviour
             foreach (KeyValuePair<int, GameObject> entry in inst.playerBPM.buffs)
             {
                 if (entry.Value != null
-                    && staticManager.BattlePlayer.buffList.FirstOrDefault(obj => obj == entry.Key) == 0
+                    && staticManager.BattlePlayer.buffList.FirstOrDefault(id => id == entry.Key) == 0
                     && entry.Value != null
                     )
                 {
@@ -186,7 +186,7 @@ public class BattleManager : MonoBehaviour
             foreach (KeyValuePair<int, GameObject> entry in inst.playerBPM.debuffs)
             {
                 if (entry.Value != null
-                    && staticManager.BattlePlayer.deBufflist.FirstOrDefault(obj => obj == entry.Key) == 0
+                    && staticManager.BattlePlayer.deBufflist.FirstOrDefault(id => id == entry.Key) == 0
                     && entry.Value != null
                     )
                 {
@@ -199,7 +199,7 @@ public class BattleManager : MonoBehaviour
             foreach (KeyValuePair<int, GameObject> entry in inst.enemyBPM.dots)
             {
                 if (entry.Value != null
-                    && staticManager.BattleEnemy.dotList.FirstOrDefault(obj => obj == entry.Key) == 0
+                    && staticManager.BattleEnemy.dotList.FirstOrDefault(id => id == entry.Key) == 0
                     && entry.Value != null
                     )
                 {
@@ -211,7 +211,7 @@ public class BattleManager : MonoBehaviour
             foreach (KeyValuePair<int, GameObject> entry in inst.enemyBPM.buffs)
             {
                 if (entry.Value != null
-                    && staticManager.BattleEnemy.buffList.FirstOrDefault(obj => obj == entry.Key) == 0
+                    && staticManager.BattleEnemy.buffList.FirstOrDefault(id => id == entry.Key) == 0
                     && entry.Value != null
                     )
                 {
@@ -223,7 +223,7 @@ public class BattleManager : MonoBehaviour
             foreach (KeyValuePair<int, GameObject> entry in inst.enemyBPM.debuffs)
             {
                 if (entry.Value != null
-                    && staticManager.BattleEnemy.deBufflist.FirstOrDefault(obj => obj == entry.Key) == 0
+                    && staticManager.BattleEnemy.deBufflist.FirstOrDefault(id => id == entry.Key) == 0
                     && entry.Value != null
                     )
                 {

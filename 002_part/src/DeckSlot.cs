@@ -57,13 +57,13 @@ public class DeckSlot : MonoBehaviour {
             bg.color = lockC;
     
             icon.color = lockIconC;
-            ResourcePrices d;
+            ResourcePrices slotPrice;
             // The unlock price is looked up by slotId, not by spell id; slots with no entry show
             // no price.
-            if (staticManager.default_price_slot.TryGetValue(slotId, out d))
+            if (staticManager.default_price_slot.TryGetValue(slotId, out slotPrice))
             {
-                price_icon.spriteName = Coin.GetIconReward(d.price);
-                price_value.text= Coin.GetValue(d.price);
+                price_icon.spriteName = Coin.GetIconReward(slotPrice.price);
+                price_value.text= Coin.GetValue(slotPrice.price);
                 priceGo.SetActive(true);
             }
 
