@@ -38,19 +38,19 @@ public class ItemInventory
     /// </summary>
     public static Dictionary<int, ItemInventory> GetArray(ISFSArray objs)
     {
-        Dictionary<int, ItemInventory> array = new Dictionary<int, ItemInventory>();
+        Dictionary<int, ItemInventory> items = new Dictionary<int, ItemInventory>();
         for (int i = 0; i < objs.Count; i++)
         {
             ItemInventory e = new ItemInventory(objs.GetSFSObject(i));
-            if (!array.ContainsKey(e.id))
+            if (!items.ContainsKey(e.id))
             {
-                array.Add(e.id, e);
+                items.Add(e.id, e);
             }
             else
             {
-                array[e.id] = e;
+                items[e.id] = e;
             }
         }
-        return array;
+        return items;
     }
 }

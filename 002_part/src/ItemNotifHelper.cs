@@ -3,12 +3,12 @@ using UnityEngine;
 public class ItemNotifHelper : MonoBehaviour
 {
     public ItemComponent item;
-    private ItemInventory iitem;
+    private ItemInventory inventoryItem;
     public UILabel destroyTime;
 
     public void Init(ItemInventory _item)
     {
-        iitem = _item;
+        inventoryItem = _item;
         item.toInventory(_item);
         // Seconds until timeToKill, counted from the current Unix time.
         destroyTime.text = staticManager.GetReadableTime(_item.timeToKill - staticManager.GetUnixTime());
@@ -28,7 +28,7 @@ public class ItemNotifHelper : MonoBehaviour
         if (item != null)
         {
             // Refreshed every frame so the countdown goes down live.
-            destroyTime.text = staticManager.GetReadableTime(iitem.timeToKill - staticManager.GetUnixTime());
+            destroyTime.text = staticManager.GetReadableTime(inventoryItem.timeToKill - staticManager.GetUnixTime());
         }
     }
 }

@@ -40,13 +40,13 @@ public class ItemTemplate
     /// </summary>
     public static Dictionary<int, ItemTemplate> GetArray(ISFSArray objs)
     {
-        Dictionary<int, ItemTemplate> array = new Dictionary<int, ItemTemplate>();
+        Dictionary<int, ItemTemplate> items = new Dictionary<int, ItemTemplate>();
         for (int i = 0; i < objs.Count; i++)
         {
             ItemTemplate e = new ItemTemplate(objs.GetSFSObject(i));
-            array.Add(e.entry, e);
+            items.Add(e.entry, e);
         }
-        return array;
+        return items;
     }
 
 }

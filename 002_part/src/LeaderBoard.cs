@@ -61,11 +61,11 @@ public class LeaderBoard : MonoBehaviour
 		for ( int i = 1; i <= users.Count;i++)
 		{
 			LeagueUser user = users[i];
-			GameObject win = Instantiate(userPref, Vector3.zero, Quaternion.identity)as GameObject;
-			win.transform.parent = content;
-			win.transform.localScale = new Vector3(1,1,1);
-			win.name = "panel_"+i;
-			win.GetComponent<PlayerLeagueInfo>().Init(user);
+			GameObject row = Instantiate(userPref, Vector3.zero, Quaternion.identity)as GameObject;
+			row.transform.parent = content;
+			row.transform.localScale = new Vector3(1,1,1);
+			row.name = "panel_"+i;
+			row.GetComponent<PlayerLeagueInfo>().Init(user);
 		}
 
 		if (staticManager.mage.league != null)
