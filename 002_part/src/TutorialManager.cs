@@ -24,9 +24,7 @@ public class TutorialManager : MonoBehaviour
 	/// </summary>
 	public static void init()
 	{
-		GameObject gameObject = new GameObject("TutorialManager");
-		TutorialManager tutorialManager = gameObject.AddComponent<TutorialManager>();
-		TutorialManager.inst = tutorialManager;
+		TutorialManager.inst = new GameObject("TutorialManager").AddComponent<TutorialManager>();
 	}
 
 	/// <summary>

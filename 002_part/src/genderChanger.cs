@@ -10,13 +10,13 @@ public class genderChanger : MonoBehaviour {
 	public GameObject woman;
 
 	public void ToMan() {
-		gender = 1;
+		gender = (int)Gender.male;
 		man.SetActive(true);
 		woman.SetActive(false);
 	}
 
 	public void ToWoman() {
-		gender = 0;
+		gender = (int)Gender.female;
 		man.SetActive(false);
 		woman.SetActive(true);
 	}

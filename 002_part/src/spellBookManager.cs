@@ -197,12 +197,12 @@ public class spellBookManager : MonoBehaviour
 			// spell.
 			if (current.lvl > 0)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.spellGoPref);
-				gameObject.transform.parent = this.bookTable.transform;
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-				gameObject.GetComponent<SpellHelper>().Init(current);
-				this.bookContent.Add(gameObject);
-				gameObject.SetActive(false);
+				GameObject spellEntry = UnityEngine.Object.Instantiate<GameObject>(this.spellGoPref);
+				spellEntry.transform.parent = this.bookTable.transform;
+				spellEntry.transform.localScale = new Vector3(1f, 1f, 1f);
+				spellEntry.GetComponent<SpellHelper>().Init(current);
+				this.bookContent.Add(spellEntry);
+				spellEntry.SetActive(false);
 			}
 		}
 		this.OpenPage(0);
@@ -223,12 +223,12 @@ public class spellBookManager : MonoBehaviour
 		Dictionary<int, spell> spellList = staticManager.GetSpellList();
 		foreach (spell spell in spellList.Values)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.spellGoPref);
-			gameObject.transform.parent = this.bookTable.transform;
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.GetComponent<SpellHelper>().Init(spell);
-			this.bookContent.Add(gameObject);
-			gameObject.SetActive(false);
+			GameObject spellEntry = UnityEngine.Object.Instantiate<GameObject>(this.spellGoPref);
+			spellEntry.transform.parent = this.bookTable.transform;
+			spellEntry.transform.localScale = new Vector3(1f, 1f, 1f);
+			spellEntry.GetComponent<SpellHelper>().Init(spell);
+			this.bookContent.Add(spellEntry);
+			spellEntry.SetActive(false);
 		}
 		this.OpenPage(0);
 		this.GradeGo.SetActive(true);
@@ -317,11 +317,11 @@ public class spellBookManager : MonoBehaviour
 		// Always builds five deck entries, numbered 0 to 4.
 		for (int i = 0; i < 5; i++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.deckGoPref);
-			gameObject.transform.parent = this.bookTable.transform;
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.GetComponent<SpellDeckHelper>().Init(i);
-			this.bookContent.Add(gameObject);
+			GameObject deckEntry = UnityEngine.Object.Instantiate<GameObject>(this.deckGoPref);
+			deckEntry.transform.parent = this.bookTable.transform;
+			deckEntry.transform.localScale = new Vector3(1f, 1f, 1f);
+			deckEntry.GetComponent<SpellDeckHelper>().Init(i);
+			this.bookContent.Add(deckEntry);
 		}
 		this.bookTable.repositionNow = true;
 		this.DeckCountList.SetActive(false);
