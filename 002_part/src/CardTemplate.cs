@@ -1,9 +1,18 @@
+using System;
 using UnityEngine;
 
 public enum cardType {
     normal,
     mini,
     big
+}
+
+/// <summary>
+/// Serializable so it can appear as a field in the inspector.
+/// </summary>
+[Serializable]
+public class cardTemplate
+{
 }
 
 public class CardTemplate : MonoBehaviour {
