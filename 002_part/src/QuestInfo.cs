@@ -44,10 +44,10 @@ public class QuestReward
         for (int i = 0; i < objs.Count; i++)
         {
             QuestReward e = new QuestReward(objs.GetSFSObject(i));
-            ItemTemplate temp;
-            if (staticManager.itemList.TryGetValue(e.templateId, out temp))
+            ItemTemplate template;
+            if (staticManager.itemList.TryGetValue(e.templateId, out template))
             {
-                array[i] = temp;
+                array[i] = template;
             }
         }
         return array;
@@ -88,13 +88,13 @@ public class QuestInfo
     /// </summary>
     public static Dictionary<int, QuestInfo> GetArray(ISFSArray objs)
     {
-        Dictionary<int, QuestInfo> array = new Dictionary<int, QuestInfo>();
+        Dictionary<int, QuestInfo> quests = new Dictionary<int, QuestInfo>();
         for (int i = 0; i < objs.Count; i++)
         {
             QuestInfo e = new QuestInfo(objs.GetSFSObject(i));
-            array.Add(e.buttonId, e);
+            quests.Add(e.buttonId, e);
         }
-        return array;
+        return quests;
     }
 
 

@@ -75,60 +75,60 @@ public class RenderTextureTest : MonoBehaviour
 					this.targetPage = 6;
 				}
 			}
-			Vector2 vector = Vector2.zero;
+			Vector2 viewportPoint = Vector2.zero;
 			if (this.targetPage == 6)
 			{
 				// Maps the sheet UV into that page's cell. For example, page 4 with uv (0.5, 0.5)
 				// gives viewport (0.83, 0.75). Lerp clamps, so offsets past the edge stick to the
 				// border of the cell.
-				vector = new Vector2(Mathf.Lerp(0f, 0.33f, textureCoord.x - 0.05f), Mathf.Lerp(0.5f, 1f, textureCoord.y - 0.3f));
+				viewportPoint = new Vector2(Mathf.Lerp(0f, 0.33f, textureCoord.x - 0.05f), Mathf.Lerp(0.5f, 1f, textureCoord.y - 0.3f));
 			}
 			else if (this.targetPage == 3)
 			{
-				vector = new Vector2(Mathf.Lerp(0.33f, 0.66f, textureCoord.x + 0.15f), Mathf.Lerp(0f, 0.5f, textureCoord.y + 0.4f));
+				viewportPoint = new Vector2(Mathf.Lerp(0.33f, 0.66f, textureCoord.x + 0.15f), Mathf.Lerp(0f, 0.5f, textureCoord.y + 0.4f));
 			}
 			else if (this.targetPage == 2)
 			{
-				vector = new Vector2(Mathf.Lerp(0.33f, 0.66f, textureCoord.x - 0.05f), Mathf.Lerp(0.5f, 1f, textureCoord.y - 0.4f));
+				viewportPoint = new Vector2(Mathf.Lerp(0.33f, 0.66f, textureCoord.x - 0.05f), Mathf.Lerp(0.5f, 1f, textureCoord.y - 0.4f));
 			}
 			else if (this.targetPage == 5)
 			{
-				vector = new Vector2(Mathf.Lerp(0.66f, 1f, textureCoord.x + 0.15f), Mathf.Lerp(0f, 0.5f, textureCoord.y + 0.4f));
+				viewportPoint = new Vector2(Mathf.Lerp(0.66f, 1f, textureCoord.x + 0.15f), Mathf.Lerp(0f, 0.5f, textureCoord.y + 0.4f));
 			}
 			else if (this.targetPage == 4)
 			{
-				vector = new Vector2(Mathf.Lerp(0.66f, 1f, textureCoord.x), Mathf.Lerp(0.5f, 1f, textureCoord.y));
+				viewportPoint = new Vector2(Mathf.Lerp(0.66f, 1f, textureCoord.x), Mathf.Lerp(0.5f, 1f, textureCoord.y));
 			}
 			else if (this.targetPage == 1)
 			{
-				vector = new Vector2(Mathf.Lerp(0f, 0.33f, textureCoord.x + 0.15f), Mathf.Lerp(0f, 0.5f, textureCoord.y + 0.4f));
+				viewportPoint = new Vector2(Mathf.Lerp(0f, 0.33f, textureCoord.x + 0.15f), Mathf.Lerp(0f, 0.5f, textureCoord.y + 0.4f));
 			}
 			if (this.targetPage > 0)
 			{
-				Ray ray2 = this.rendCam.ViewportPointToRay(vector);
-				RaycastHit raycastHit2;
-				if (Physics.Raycast(ray2, out raycastHit2))
+				Ray pageRay = this.rendCam.ViewportPointToRay(viewportPoint);
+				RaycastHit pageHit;
+				if (Physics.Raycast(pageRay, out pageHit))
 				{
-					UIButton component = raycastHit2.collider.GetComponent<UIButton>();
-					if (component != null)
+					UIButton button = pageHit.collider.GetComponent<UIButton>();
+					if (button != null)
 					{
 						// Only one button shows the hover state at a time; the previous one goes
 						// back to normal when another is hovered.
-						if (this.oldbtn != null && !this.oldbtn.Equals(component))
+						if (this.oldbtn != null && !this.oldbtn.Equals(button))
 						{
 							this.oldbtn.SetState(UIButtonColor.State.Normal, false);
 						}
-						component.SetState(UIButtonColor.State.Hover, false);
+						button.SetState(UIButtonColor.State.Hover, false);
 						// Sends the click only when no NGUI widget is under the real cursor, so a
 						// tap does not count twice.
 						if (Input.GetMouseButtonDown(0) && UICamera.hoveredObject == null)
 						{
-							raycastHit2.collider.SendMessage("OnClick");
+							pageHit.collider.SendMessage("OnClick");
 						}
-						this.oldbtn = component;
+						this.oldbtn = button;
 					}
 				}
-				Debug.DrawRay(ray2.origin, ray2.direction * 10f, Color.red);
+				Debug.DrawRay(pageRay.origin, pageRay.direction * 10f, Color.red);
 			}
 		}
 	}

@@ -32,21 +32,21 @@ public class ResourceSourceHelper : MonoBehaviour {
 
             else if (curResource == 2) //Лед
             {
-                float max2 = staticManager.gui.frost_source_price_cur.maxValue;
-                float cur2 = staticManager.gui.frost_source_price_cur.value * (staticManager.GetUnixTime() - staticManager.gui.frost_source_click);
+                float max = staticManager.gui.frost_source_price_cur.maxValue;
+                float cur = staticManager.gui.frost_source_price_cur.value * (staticManager.GetUnixTime() - staticManager.gui.frost_source_click);
 
 
                 // Only z scales with fill. Half full gives 0.68.
-                targetGo.localScale = new Vector3(1.2f, 1.2f, Mathf.Lerp(0.16f, 1.2f, cur2 / max2));
+                targetGo.localScale = new Vector3(1.2f, 1.2f, Mathf.Lerp(0.16f, 1.2f, cur / max));
             }
 
             else if (curResource == 3) //Свет
             {
-                float max3 = staticManager.gui.arcane_source_price_cur.maxValue;
-                float cur3 = staticManager.gui.arcane_source_price_cur.value * (staticManager.GetUnixTime() - staticManager.gui.arcane_source_click);
+                float max = staticManager.gui.arcane_source_price_cur.maxValue;
+                float cur = staticManager.gui.arcane_source_price_cur.value * (staticManager.GetUnixTime() - staticManager.gui.arcane_source_click);
 
                 // Emission runs from 0 to 50 particles, so half full gives 25.
-                particle.emissionRate = (int)Mathf.Lerp(0, 50, cur3 / max3);
+                particle.emissionRate = (int)Mathf.Lerp(0, 50, cur / max);
             }
         }
     }

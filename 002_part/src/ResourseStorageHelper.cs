@@ -52,11 +52,11 @@ public class ResourseStorageHelper : MonoBehaviour {
         }
     }
 
-    private void VisibleObj(int u)
+    private void VisibleObj(int index)
     {
         for (int i = 0; i < 5; i++)
         {
-            if (i == u)
+            if (i == index)
             {
                 purples[i].SetActive(true);
             }

@@ -89,8 +89,7 @@ public class ShopItem : IComparable
         ShopItem[] array = new ShopItem[objs.Count];
         for (int i = 0; i < objs.Count; i++)
         {
-            ShopItem e = new ShopItem(objs.GetSFSObject(i));
-            array[i] = e;
+            array[i] = new ShopItem(objs.GetSFSObject(i));
         }
         return array;
     }

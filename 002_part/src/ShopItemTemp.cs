@@ -128,12 +128,12 @@ public class ShopItemTemp : MonoBehaviour
     /// <summary>
     /// Cleared once a store price is shown, so the lookup stops running every frame.
     /// </summary>
-    bool w = true;
+    bool awaitingPrice = true;
     void Update()
     {
         // Store products can load after Init, so the price is checked again each frame until one
         // is found.
-        if (w && _item.InvType == InventoryType.Donate)
+        if (awaitingPrice && _item.InvType == InventoryType.Donate)
         {
             if (ShopManager.inst.prodList.Count > 0)
             {
@@ -141,7 +141,7 @@ public class ShopItemTemp : MonoBehaviour
                 if (product != null)
                 {
                     btn_value.text = product.currencyCode + " " + product.price;
-                    w = false;
+                    awaitingPrice = false;
                 }
                 else
                     btn_value.text = " ";

@@ -69,11 +69,11 @@ public class ShopManager : MonoBehaviour {
             }
 
             Array.Sort (BD); 
-            foreach (ShopItem i in BD) {
+            foreach (ShopItem shopItem in BD) {
                 GameObject go = GameObject.Instantiate (pref_res, Vector3.zero, Quaternion.identity) as GameObject;
                 go.transform.parent = content;
                 go.transform.localScale = new Vector3 (1, 1, 1);
-                ItemTemplate item = go.GetComponent<ShopItemTemp> ().Init (i);
+                ItemTemplate item = go.GetComponent<ShopItemTemp> ().Init (shopItem);
                 go.SetActive (false);
                 if (item == null) { Destroy (go); continue; }
 
