@@ -770,7 +770,7 @@ public class MainMenuGUILogic : MonoBehaviour {
     
         // Gender 1 draws from name_m and any other value from name_w. Random.Range with ints
         // excludes the upper bound, so every index is valid.
-        if (this.rega_gender.gender == 1)
+        if (this.rega_gender.gender == (int)Gender.male)
             this.rega_charname.value = name_m[UnityEngine.Random.Range(0, name_m.Length)];
         else
             this.rega_charname.value = name_w[UnityEngine.Random.Range(0, name_w.Length)];

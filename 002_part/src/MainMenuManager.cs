@@ -783,15 +783,15 @@ public class MainMenuManager : MonoBehaviour
             // never cleared here.
             isloadPlayer = true;
 			
-            var _playerGo = Resources.LoadAsync(staticManager.player.gender == 1 ? "male1" : "female1");
-			_playerGo.priority = 0;
+            var loadRequest = Resources.LoadAsync(staticManager.player.gender == (int)Gender.male ? "male1" : "female1");
+			loadRequest.priority = 0;
             // The yield returns the field, not the async request, so it waits one frame instead of
             // waiting for the load to finish.
             yield return playerGo;
 
             // The avatar is instantiated through ResourceManager at the spawner's pose; civilian
             // is set on it so the menu avatar is distinguished from the battle one.
-            playerGo = Instantiate(ResourceManager.Load(staticManager.player.gender == 1 ? "male1" : "female1"), playerSpawner.position, playerSpawner.rotation) as GameObject;
+            playerGo = Instantiate(ResourceManager.Load(staticManager.player.gender == (int)Gender.male ? "male1" : "female1"), playerSpawner.position, playerSpawner.rotation) as GameObject;
             playerGo.GetComponent<MageAvatar>().civilian = true;
 			
         } else {

@@ -8,12 +8,11 @@ public class ParticleManager : MonoBehaviour
 	[ContextMenu("AllParticlesController")]
 	public void AllParticlesController(string command)
 	{
-		string text = command;
-		if (text != null)
+		if (command != null)
 		{
-			if (!(text == "PlaySystem"))
+			if (!(command == "PlaySystem"))
 			{
-				if (text == "StopSystem")
+				if (command == "StopSystem")
 				{
 					for (int i = 0; i < this.emitters.Length; i++)
 					{
@@ -41,29 +40,28 @@ public class ParticleManager : MonoBehaviour
 	[ContextMenu("SingleParticleController")]
 	public void SingleParticleController(string msg)
 	{
-		string[] array = msg.Split(new char[]
+		string[] parts = msg.Split(new char[]
 		{
 			'_'
 		}, StringSplitOptions.RemoveEmptyEntries);
-		string text = array[0];
-		int num = int.Parse(array[1]);
-		string text2 = text;
-		if (text2 != null)
+		string action = parts[0];
+		int index = int.Parse(parts[1]);
+		if (action != null)
 		{
-			if (!(text2 == "StartEmition"))
+			if (!(action == "StartEmition"))
 			{
-				if (text2 == "StopEmition")
+				if (action == "StopEmition")
 				{
-					this.emitters[num].Stop();
-					this.emitters[num].enableEmission = false;
+					this.emitters[index].Stop();
+					this.emitters[index].enableEmission = false;
 				}
 			}
 			else
 			{
-				this.emitters[num].Play();
-				if (!this.emitters[num].enableEmission)
+				this.emitters[index].Play();
+				if (!this.emitters[index].enableEmission)
 				{
-					this.emitters[num].enableEmission = true;
+					this.emitters[index].enableEmission = true;
 				}
 			}
 		}

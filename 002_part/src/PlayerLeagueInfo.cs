@@ -25,16 +25,14 @@ public class PlayerLeagueInfo : MonoBehaviour
             prevPos.gameObject.SetActive(true);
             arrow.spriteName = "arrow_up";
             // The label shows how many places were moved, never the earlier place.
-            int p = Mathf.Abs(user.prevplace - user.place);
-            prevPos.text = p + "";
+            prevPos.text = Mathf.Abs(user.prevplace - user.place) + "";
         }
         else if (user.place > user.prevplace)
         {
             arrow.gameObject.SetActive(true);
             prevPos.gameObject.SetActive(true);
             arrow.spriteName = "arrow_down"; 
-            int p = Mathf.Abs(user.prevplace - user.place);
-            prevPos.text = p + "";
+            prevPos.text = Mathf.Abs(user.prevplace - user.place) + "";
         }
 
         lvl.text = user.lvl + "";

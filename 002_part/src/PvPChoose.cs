@@ -70,7 +70,7 @@ public class PvPChoose : MonoBehaviour
             cards[i].userName.text = data[i].user.name;
             cards[i].userLvl.text = data[i].user.lvl + "";
             // A gender of 0 gets the girl portrait, and every other value gets the man portrait.
-            cards[i].portrate.spriteName = data[i].user.gender == 0 ? "girl" : "man";
+            cards[i].portrate.spriteName = data[i].user.gender == (int)Gender.female ? "girl" : "man";
             cards[i].userPower.text = data[i].user.power + "";
             cards[i].rewardName.text = Localizations.Text("reward");
             cards[i].honor.text = data[i].honor + "";
