@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// 001_part: the directional and spherical force components, driven by frames.
+// The directional and spherical force components, driven by frames.
 public class ForceTests
 {
 	public ForceTests() { Host.Reset(); }

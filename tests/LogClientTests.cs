@@ -7,7 +7,7 @@ using MelveLia.UnityLogClient;
 using UnityEngine;
 using Xunit;
 
-// 003: the log client reports over UDP to the log server replacement.
+// The log client reports over UDP to the log server replacement.
 public class LogClientTests
 {
 	readonly UdpLogServer server = UdpLogServer.Shared;

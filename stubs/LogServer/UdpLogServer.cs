@@ -1,4 +1,4 @@
-// Replacement for the log server that the log client of 003 reports to: listens on UDP
+// Replacement for the log server that the log client (MelveLia.UnityLogClient) reports to: listens on UDP
 // 127.0.0.1 and ::1 ports 4040..4045 and keeps (and prints) each UTF-8 JSON message it receives.
 using System;
 using System.Collections.Generic;

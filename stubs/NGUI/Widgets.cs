@@ -1,6 +1,6 @@
 // Replacement for NGUI (UI kit), written from its callers: the widgets and controls (UIWidget,
 // UISprite, UILabel, UIInput, UIProgressBar/UISlider, UIPopupList, UIButtonColor/UIButton) that the
-// game's scripts in 002_part/src set and read. Nothing is drawn; the values are kept for reading back.
+// game's scripts in src set and read. Nothing is drawn; the values are kept for reading back.
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
